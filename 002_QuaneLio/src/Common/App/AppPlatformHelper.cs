@@ -1,0 +1,16 @@
+namespace QuaneLio.Common.App
+{
+    public static class AppPlatformHelper
+    {
+        public static AppPlatform CurrentAppPlatform {
+            get
+            {
+#if UNITY_ANDROID
+                return AppPlatform.Android;
+#elif UNITY_IPHONE
+                return AppPlatform.iOS;
+                #endif
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace QuaneLio.Common.Rating.API {
+
+    public interface IRatingEventsLogger {
+        void LogRatingEvent(string eventID);
+    }
+
+}
