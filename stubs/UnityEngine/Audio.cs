@@ -1,0 +1,30 @@
+// Stand-in for the Unity engine's audio and device feedback (AudioSource, AudioClip, Handheld): nothing is
+// played; each sound and vibration is recorded through UnityStandIn.Engine.Record.
+using UnityStandIn;
+
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+	}
+
+	public class AudioSource : Behaviour
+	{
+		AudioClip assignedClip;
+
+		public AudioClip clip
+		{
+			get { return assignedClip; }
+			set { assignedClip = value; }
+		}
+
+		public void Play() { Engine.Record("sound", assignedClip == null ? null : assignedClip.name); }
+
+		public void PlayOneShot(AudioClip clip) { Engine.Record("sound", clip == null ? null : clip.name); }
+	}
+
+	public sealed class Handheld
+	{
+		public static void Vibrate() { Engine.Record("vibrate", ""); }
+	}
+}
