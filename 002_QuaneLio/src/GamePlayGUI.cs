@@ -250,18 +250,18 @@ public class GamePlayGUI : GUIBase
 	}
 
 	/// <summary>
-	/// Texts are refreshed first, and the placeholder is drawn before the positions are computed
-	/// from it on the first frame.
+	/// The placeholder is drawn before the positions are computed from it on the first frame;
+	/// the texts are refreshed once those params exist.
 	/// </summary>
 	private void DrawGamePlayGUI()
 	{
-		UpdateGamePlayGUITexts();
 		DrawPlaceholderLabel();
 		if (initialized == false) {
 			// Positions are computed once, from the placeholder's size after its first layout.
 			UpdateGamePlayGUIPositions();
 			SetInitialized();
 		}
+		UpdateGamePlayGUITexts();
 		DrawBackButton();
 		DrawFlashingShuffleButton(GameAdapter.CanShuffleTiles);
 		DrawHintButton(GameAdapter.CanRequestHint);

@@ -75,6 +75,11 @@ namespace UnityStandIn
 
 		public static void Reset()
 		{
+			// Teardown as Unity's: live components get OnDisable (static event handlers come off) first.
+			foreach (Component component in components.ToArray())
+			{
+				Disable(component);
+			}
 			foreach (GameObject go in objects)
 			{
 				Forget(go);

@@ -111,7 +111,7 @@ namespace QuaneLio.Games.CasualMahjong
 			{
 				if (_btCampaignStyle == null)
 				{
-					_btCampaignStyle = this.GUIStyleHelper.BtCampaignStyle (this.GUISkin, this.GuiTextureProvider );
+					_btCampaignStyle = GUIStyleHelper.BtCampaignStyle (this.GUISkin, this.GuiTextureProvider );
 				}
 				
 				return _btCampaignStyle;
@@ -124,7 +124,7 @@ namespace QuaneLio.Games.CasualMahjong
 			{
 				if (_btCampaignTextStyle == null)
 				{
-					_btCampaignTextStyle = this.GUIStyleHelper.BtCampaignTextStyle( this.GUISkin, this.GuiTextureProvider );
+					_btCampaignTextStyle = GUIStyleHelper.BtCampaignTextStyle( this.GUISkin, this.GuiTextureProvider );
 				}
 				
 				return _btCampaignTextStyle;

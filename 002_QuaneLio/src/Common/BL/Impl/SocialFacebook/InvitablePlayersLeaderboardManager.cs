@@ -72,6 +72,11 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
 			initialDonwloadFriendsRequestSent = false;
 		}
 
+		public void NotifyInvitablePlayersShown(IList<IInvitablePlayer> invitablePlayers)
+		{
+			FacebookManager.PersistDownloadedFriends(invitablePlayers.Cast<IUser>().ToList());
+		}
+
 		protected override IList<IPlayer> SetupPlayers(IList<IPlayer> players)
 		{
 			if (!HasEnoughFriends())

@@ -1,0 +1,4 @@
+// Imported by CasualMahjongApplication; no type of this namespace is used anywhere.
+namespace QuaneLio.MahjongBase.RemoteConfiguration.API
+{
+}
