@@ -190,7 +190,7 @@ namespace Tests
 		{
 			var host = new HostGame();
 			// MainMenu opens with the Facebook login reminder; its back key closes the window, the menu's quits.
-			Assert.Contains("modal: CloseButtonModalWindowDrawer", host.Start(new HostSettings()));
+			Assert.Contains("modal: CloseButtonModalWindowDrawer", host.StartFresh(new HostSettings()));
 			Assert.Contains("modal: none", host.Run("back"));
 			Assert.False(Engine.QuitRequested);
 			host.Run("back");
@@ -287,7 +287,7 @@ namespace Tests
 		public void Context_FromTheHostPrefab_BuildsItsServices_AndOutlivesSceneLoads()
 		{
 			var host = new HostGame();
-			host.Start(new HostSettings());
+			host.StartFresh(new HostSettings());
 			var context = UnityEngine.Object.FindObjectOfType<CasualMahjongContext>();
 			Assert.True(context != null);
 			Assert.DoesNotContain(Engine.Recorded, r => r.Kind == "exception");

@@ -18,7 +18,7 @@ namespace Tests
 
 		static void Deal(HostGame host)
 		{
-			string screen = host.Start(new HostSettings());
+			string screen = host.StartFresh(new HostSettings());
 			Assert.Equal("MainMenu", Engine.LoadedScene);
 			// A first run (no saved prefs) greets with the Facebook login reminder over the menu.
 			Assert.Contains("modal: CloseButtonModalWindowDrawer", screen);

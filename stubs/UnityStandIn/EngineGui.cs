@@ -16,6 +16,7 @@ namespace UnityStandIn
 		public string Texture;      // the texture drawn; for a button its style's normal background
 		public bool Enabled;        // GUI.enabled when drawn
 		public int Depth;           // GUI.depth when drawn
+		public float Alpha;         // GUI.color.a when drawn (a flashing control changes it)
 	}
 
 	public static partial class Engine
@@ -94,7 +95,8 @@ namespace UnityStandIn
 				Style = style != null ? style.name : null,
 				Texture = textureName,
 				Enabled = GUI.enabled,
-				Depth = GUI.depth
+				Depth = GUI.depth,
+				Alpha = GUI.color.a
 			};
 			guiPass.Add(item);
 			if (kind != "button")

@@ -229,7 +229,9 @@ namespace QuaneLio.MahjongBase.Gameplay
             GameplayMetadata scene = MakeSceneData();
             foreach(tile tile in tiles)
             {
-                scene.SaveTilePositionIfNeeded(tile.position);
+                // Tiles put back by an undo record tile.position only in their first LateUpdate,
+                // after OnUndo; the transform already holds it.
+                scene.SaveTilePositionIfNeeded(tile.transform.position);
             }
 
             return scene;

@@ -1149,9 +1149,8 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
                 }
             }
 
-            //the remote score response result contains a extra result
-            //so the last one can be removed before add the local one
-            if (resultScores.Count > 0)
+            //a full remote score list makes room for the local one
+            if (resultScores.Count >= MaxScoresEntries)
             {
                 // Dropping the last entry before appending keeps the count unchanged when the
                 // player is missing; with 20 entries the 20th goes and the player becomes the new
