@@ -103,8 +103,8 @@ namespace Tests
 			Assert.All(covered, pair => Assert.True(!pair.under.free && pair.above.transform.position.z < pair.under.transform.position.z));
 
 			// The frame (the tiles' bounds plus a tile on each side) fills the camera's viewport on one axis, centred.
-			Vector3 min = new Vector3(host.Tiles.Min(t => t.transform.position.x) - size.x, host.Tiles.Min(t => t.transform.position.y) - size.y);
-			Vector3 max = new Vector3(host.Tiles.Max(t => t.transform.position.x) + size.x, host.Tiles.Max(t => t.transform.position.y) + size.y);
+			Vector3 min = new Vector3(host.Tiles.Min(t => t.transform.position.x) - size.x, host.Tiles.Min(t => t.transform.position.y) - size.y, 0f);
+			Vector3 max = new Vector3(host.Tiles.Max(t => t.transform.position.x) + size.x, host.Tiles.Max(t => t.transform.position.y) + size.y, 0f);
 			Vector3 low = GameCamera.WorldToScreenPoint(min), high = GameCamera.WorldToScreenPoint(max);
 			float left = GameCamera.rect.x * Screen.width, bottom = GameCamera.rect.y * Screen.height;
 			float width = GameCamera.pixelWidth, height = GameCamera.pixelHeight;
