@@ -30,11 +30,9 @@ namespace Tests
 		/// <summary>A prefs file holding the shipped campaigns document as edited.</summary>
 		string Prefs(Action<JsonArray> edit)
 		{
-			JsonNode document = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Campaigns", "CampaignsV1.json")));
-			edit(document["campaigns"].AsArray());
 			var prefs = new JsonObject
 			{
-				["Strings"] = new JsonObject { ["Campaigns"] = document.ToJsonString() },
+				["Strings"] = new JsonObject { ["Campaigns"] = ShippedCampaigns.Edited(edit) },
 				["Ints"] = new JsonObject(),
 			};
 			string path = Path.GetTempFileName();

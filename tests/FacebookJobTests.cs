@@ -47,22 +47,15 @@ namespace Tests
 			}
 			if (campaigns != null)
 			{
-				strings["Campaigns"] = CampaignsDocument(campaigns);
+				strings["Campaigns"] = ShippedCampaigns.Edited(campaigns);
 			}
 			if (remoteCampaigns != null)
 			{
-				strings["Campaigns.Remote." + remoteOf] = CampaignsDocument(remoteCampaigns);
+				strings["Campaigns.Remote." + remoteOf] = ShippedCampaigns.Edited(remoteCampaigns);
 			}
 			string path = TempFile();
 			File.WriteAllText(path, new JsonObject { ["Strings"] = strings, ["Ints"] = ints }.ToJsonString());
 			return path;
-		}
-
-		static string CampaignsDocument(Action<JsonArray> edit)
-		{
-			JsonNode document = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Campaigns", "CampaignsV1.json")));
-			edit(document["campaigns"].AsArray());
-			return document.ToJsonString();
 		}
 
 		/// <summary>Easy level 1 cleared (100 s, 500 points) and level 2 unlocked.</summary>

@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using Host;
 using QuaneLio.MahjongBase.Scenes;
 
@@ -24,6 +27,17 @@ namespace Tests
 			typeof(GameOverGUI).GetField("OnPlayAgainButtonPressed", Static).SetValue(null, null);
 			typeof(EasterEggManager).GetField("easterEggEnabled", Static).SetValue(null, false);
 			typeof(EasterEggManager).GetField("currentNumberOfTries", Static).SetValue(null, 0);
+		}
+	}
+
+	/// <summary>Progress set up for a test: the shipped campaigns document, edited, as PlayerPrefs "Campaigns" holds it.</summary>
+	static class ShippedCampaigns
+	{
+		public static string Edited(Action<JsonArray> edit)
+		{
+			JsonNode document = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Campaigns", "CampaignsV1.json")));
+			edit(document["campaigns"].AsArray());
+			return document.ToJsonString();
 		}
 	}
 }
