@@ -372,9 +372,14 @@ namespace Tests
 			host.Run("press Log Out");
 			host.Run("press BtCloseStyle");
 			Assert.Null(Campaigns.Campaigns[0].Levels[0].BestScore);
+			// Logged out, no friends are asked for; the next login asks once.
+			int friendRequests = Calls("API GET /fql").Count;
+			host.Run("wait 20");
+			Assert.Equal(friendRequests, Calls("API GET /fql").Count);
 
 			host.Run("press Log In");
 			host.Run("press OK");
+			Assert.Equal(friendRequests + 1, Calls("API GET /fql").Count);
 			host.Run("press Play");
 			string screen = host.Run("press Easy");
 			Assert.Contains("[BackButton] [1 / 01:20] [2] [3] [4 (disabled)]", screen);

@@ -5,6 +5,7 @@ using System.Linq;
 using Host;
 using QuaneLio.Common.Campaigns.Model;
 using QuaneLio.MahjongBase.Context;
+using QuaneLio.MahjongBase.Game;
 using QuaneLio.MahjongBase.Scenes;
 using UnityEngine;
 using UnityStandIn;
@@ -28,6 +29,7 @@ namespace Tests
 		}
 
 		static game Board { get { return Object.FindObjectOfType<game>(); } }
+		static GameAdapterBase Adapter { get { return Object.FindObjectOfType<GameAdapterBase>(); } }
 		static MahjongContextBase Context { get { return Object.FindObjectOfType<MahjongContextBase>(); } }
 		static Campaign Easy { get { return Context.GameManager.CampaignManager.Campaigns.First(c => c.Name == "Easy"); } }
 
@@ -146,6 +148,48 @@ namespace Tests
 			Assert.Equal(score, Easy.Levels[0].BestScore);
 			Assert.Equal(1, PlayerPrefs.GetInt("com.lorvovan.common.rating.GamesCompleted"));
 			AssertNoException();
+		}
+
+		[Fact]
+		public void Replay_SlowerAndWithFewerPoints_KeepsTheBestTimeAndScore()
+		{
+			Start();
+			Easy.Levels[0].BestTime = 1f;
+			Easy.Levels[0].BestScore = 1000;
+			Level(1);
+			PlayToTheEnd();
+			LevelResult result = Easy.Levels[0].Result;
+			string time = TimeSpan.FromSeconds(result.Time).ToString(@"mm\:ss");
+			Assert.Equal(new[] { time, "Best:", "00:01", result.Score.ToString(), "Best:", "1000", "+0", "Points:", "0" }, Labels());
+			Assert.Equal(3, Engine.Gui.Count(item => item.Texture == "Dragon"));
+			Assert.Equal(1f, Easy.Levels[0].BestTime);
+			Assert.Equal(1000, Easy.Levels[0].BestScore);
+		}
+
+		[Fact]
+		public void FirstClear_AtZeroPoints_IsSaved()
+		{
+			Start();
+			Level(1);
+			// Penalties can leave a score at 0 (it is clamped there): here each match's points are taken back.
+			GameAdapterBase.TilesMatchAction takeBack = () => Adapter.DecreaseScore(Adapter.Score);
+			GameAdapterBase.OnTilesMatched += takeBack;
+			try
+			{
+				PlayToTheEnd();
+			}
+			finally
+			{
+				GameAdapterBase.OnTilesMatched -= takeBack;
+			}
+			Assert.Equal(0, Easy.Levels[0].Result.Score);
+			Assert.Contains("[NextOnCongratulationsButton]", host.Run("wait 6"));
+			AssertNoException();
+			string time = TimeSpan.FromSeconds(Easy.Levels[0].Result.Time).ToString(@"mm\:ss");
+
+			Start();
+			host.Run("press Play");
+			Assert.Contains("[1 / " + time + "] [2] [3 (disabled)]", host.Run("press Easy"));
 		}
 
 		[Fact]

@@ -217,6 +217,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Clock_PastAnHour_ShowsTotalMinutes()
+		{
+			Enter();
+			// No time limit ends a level: the game's own clock is moved an hour on.
+			Adapter.TimeController.AddElapsedTimeInSeconds(3600f);
+			Assert.Contains("\"60:02\"", host.Run("wait 1"));
+		}
+
+		[Fact]
 		public void Hint_MarksTheFirstFreePair_AndMatchingItUsesAHint_UntilNoneAreLeft()
 		{
 			Enter();

@@ -186,7 +186,7 @@ public class GameAdapterEventsHandler
 		// Decided from the old best time and score, before they are replaced below.
 		bool shouldUpdateCampaigns = ShouldUpdateCampaigns(currentLevel, newTime, newScore);
 		
-		float levelBestTime = newTime;
+		float levelBestTime = currentLevel.BestTime.HasValue ? Mathf.Min(currentLevel.BestTime.Value, newTime) : newTime;
 		currentLevel.BestTime = levelBestTime;
 
 		// The total best score grows only by the gain on this level: old level best 40, new 55,
@@ -197,8 +197,8 @@ public class GameAdapterEventsHandler
 			scoreManager.SetNewScore(scoreManager.BestScore.GetValueOrDefault() + scoreDifference);
 		}
 
-		// Built after BestTime is overwritten, so the best time passed in equals the new time,
-		// while the best score is still the previous one.
+		// Built after the best time is kept, while the best score is still the previous one: the
+		// results count the gain over it.
 		currentLevel.Result = new LevelResult(
 			newTime,
 			currentLevel.BestTime.GetValueOrDefault(),
@@ -207,8 +207,8 @@ public class GameAdapterEventsHandler
 			scoreManager.BestScore.GetValueOrDefault(),
 			goldDragonsCounter.GetGoldDragons(currentLevel)
 			);
-		// Overwritten with the new score even when it is lower.
-		currentLevel.BestScore = newScore;
+		// The higher of the new and the previous best score is kept.
+		currentLevel.BestScore = Math.Max(newScore, currentLevel.BestScore.GetValueOrDefault());
 	
 		if (unlockManager.CanUnlockNextLevel())
 		{
@@ -225,11 +225,10 @@ public class GameAdapterEventsHandler
 	}
 	
 	/// <summary>
-	/// A level with no best time counts it as 0, so no time beats it; only a higher score triggers
-	/// an update.
+	/// A level never cleared before counts as improved; otherwise a lower time or a higher score does.
 	/// </summary>
 	bool ShouldUpdateCampaigns(Level level, float newTime, int newScore)
 	{
-		return level.BestTime.GetValueOrDefault() > newTime || level.BestScore.GetValueOrDefault() < newScore;
+		return !level.BestTime.HasValue || level.BestTime.Value > newTime || level.BestScore.GetValueOrDefault() < newScore;
 	}
 }

@@ -377,7 +377,7 @@ public class GameClearGUI : LeaderboardGUIBase
 	private void ShowFakeLeaderboard()
 	{
 		string myName = StringHelper.Me;
-		int currentScore = scoreManager.BestScore.Value;
+		int currentScore = scoreManager.BestScore.GetValueOrDefault();
 		var leaderboardEntries = new List<LeaderboadEntry>(MaxPlayersCapacity);
 		leaderboardEntries.Add(new LeaderboadEntry(new FakePlayer(), MaxScoresEntries, myName));
 		leaderboardEntries.Add(new LeaderboadEntry(new FakePlayer(), MaxScoresEntries, myName));

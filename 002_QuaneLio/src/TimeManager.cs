@@ -16,20 +16,20 @@ public static class TimeDisplayHelper
 	}
 	
 	/// <summary>
-	/// Only the Minutes and Seconds components are shown, so hours are dropped: 3725 s (1 h 2 m 5
-	/// s) displays as 02:05.
+	/// Total minutes and seconds are shown, so hours count as minutes: 3725 s (1 h 2 m 5 s)
+	/// displays as 62:05.
 	/// </summary>
 	public static string FormattedTime(System.TimeSpan timeSpan, string prefix = defaultPrefix)
 	{
 		if (string.IsNullOrEmpty(prefix))
 		{
-			return string.Format(minutesAndSecondsDateTimeFormat, timeSpan.Minutes, timeSpan.Seconds);
+			return string.Format(minutesAndSecondsDateTimeFormat, (int)timeSpan.TotalMinutes, timeSpan.Seconds);
 		}
 		else
 		{
 			// The prefix is concatenated into the format string. Braces inside it would be read as
 			// format items.
-			return string.Format(prefix + ": {0:D2}:{1:D2}", timeSpan.Minutes, timeSpan.Seconds);
+			return string.Format(prefix + ": {0:D2}:{1:D2}", (int)timeSpan.TotalMinutes, timeSpan.Seconds);
 		}
 	}
 	

@@ -31,9 +31,9 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
 			// With 5 places and 3 scores this is 2; it goes zero or negative when scores fill
 			// every place.
 			emptyEntries = MaxPlayersCapacity - scores.Count;
-			// Friends are requested only once per login; a logout clears the flag so the next
-			// login asks again.
-			if (!initialDonwloadFriendsRequestSent)
+			// Friends are requested only once per login; a logout clears the flag, and the scores
+			// cleared while logged out ask for none, so the next login asks again.
+			if (!initialDonwloadFriendsRequestSent && FacebookManager.IsLoggedIn)
 			{
 				if (emptyEntries > 0)
 				{

@@ -25,10 +25,9 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows.Factory
         {
             float width = Width * ScaleFactor;
             float height = 40f * ScaleFactor;
-            // The title rect starts at the screen width and height, which puts its origin at the
-            // screen's far corner instead of inside the window.
-            float x = Screen.width;
-            float y = Screen.height;
+            // The title spans the window's width at the top, one padding down.
+            float x = Width * ScaleFactor * 0.5f - width * 0.5f;
+            float y = Padding * ScaleFactor;
             TitleRect = new Rect(x, y, width, height);
 
             // The message spans the width minus padding on both sides and is centred at a quarter
