@@ -16,6 +16,17 @@ namespace Tests
 			Deal(new HostGame());
 		}
 
+		[Fact]
+		public void LargeScreen_UsesTheTwiceArt_PlayReachesCampaigns()
+		{
+			var host = new HostGame();
+			host.StartFresh(new HostSettings { Width = 1024, Height = 768 });
+			host.Run("press BtCloseStyle");
+			host.Run("press Play");
+			Assert.Equal("Campaigns", Engine.LoadedScene);
+			Assert.DoesNotContain(Engine.Recorded, r => r.Kind == "exception");
+		}
+
 		static void Deal(HostGame host)
 		{
 			string screen = host.StartFresh(new HostSettings());

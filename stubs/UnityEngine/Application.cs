@@ -1,8 +1,10 @@
-// Stand-in for the Unity engine's Application, Screen and Debug (with RuntimePlatform, SystemLanguage and
-// ScreenOrientation): scene loads go through UnityStandIn.Engine's scene table, URLs and quitting are recorded,
-// the platform is Android (the game's platform) and the screen comes from Engine.SetScreen.
+// Stand-in for the Unity engine's Application, Screen and Debug (with RuntimePlatform, SystemLanguage,
+// ScreenOrientation and NetworkReachability): scene loads go through UnityStandIn.Engine's scene table, URLs and
+// quitting are recorded, the platform is Android (the game's platform), the Internet's reachability comes from
+// this machine's network state and the screen from Engine.SetScreen.
 using System;
 using System.Globalization;
+using System.Net.NetworkInformation;
 using UnityStandIn;
 
 namespace UnityEngine
@@ -18,6 +20,12 @@ namespace UnityEngine
 		Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
 		Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
 		Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable,
+		ReachableViaLocalAreaNetwork
 	}
 
 	public enum ScreenOrientation
@@ -39,6 +47,12 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
 		public static bool isEditor { get { return false; } }
+
+		/// <summary>Reachable over the local network while a network interface other than loopback is up.</summary>
+		public static NetworkReachability internetReachability
+		{
+			get { return NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
+		}
 
 		/// <summary>The language of CultureInfo.CurrentUICulture by its English name; English when not listed.</summary>
 		public static SystemLanguage systemLanguage

@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
+using UnityEngine;
 
 namespace QuaneLio.Common.Utils
 {
     /// <summary>
-    /// Tells whether the Internet can be reached. This build makes no network I/O (the ad and
-    /// analytics services are local stand-ins), so the answer is always "connected"; it is given
-    /// on the next frame by the returned task, which the caller may yield on.
+    /// Tells whether the Internet can be reached, as the device reports it; the answer is given on
+    /// the next frame by the returned task, which the caller may yield on.
     /// </summary>
     public static class InternetConnectivityChecker
     {
@@ -19,7 +19,7 @@ namespace QuaneLio.Common.Utils
         {
             if (onResult != null)
             {
-                onResult(true);
+                onResult(Application.internetReachability != NetworkReachability.NotReachable);
             }
             yield break;
         }

@@ -1,6 +1,6 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
-using System.Text.Json;
 using QuaneLio.Common.Campaigns.Model;
 
 namespace QuaneLio.Common.Campaigns.Serializers
@@ -23,38 +23,31 @@ namespace QuaneLio.Common.Campaigns.Serializers
             this.levelSerializer = levelSerializer;
         }
 
-        public void Serialize(Utf8JsonWriter writer, Campaign campaign)
+        public Hashtable Serialize(Campaign campaign)
         {
-            writer.WriteStartObject();
-            writer.WriteString(nameKey, campaign.Name);
-            writer.WriteStartArray(levelsKey);
+            var levels = new ArrayList();
             foreach (var level in campaign.Levels)
             {
-                levelSerializer.Serialize(writer, level);
+                levels.Add(levelSerializer.Serialize(level));
             }
-            writer.WriteEndArray();
-            writer.WriteEndObject();
+            var table = new Hashtable();
+            table[nameKey] = campaign.Name;
+            table[levelsKey] = levels;
+            return table;
         }
 
-        public Campaign Deserialize(JsonElement element)
+        public Campaign Deserialize(Hashtable table)
         {
-            string name = null;
-            JsonElement value;
-            if (element.TryGetProperty(nameKey, out value) && value.ValueKind == JsonValueKind.String)
-            {
-                name = value.GetString();
-            }
-
             var levels = new List<Level>();
-            if (element.TryGetProperty(levelsKey, out value) && value.ValueKind == JsonValueKind.Array)
+            var levelTables = table[levelsKey] as ArrayList;
+            if (levelTables != null)
             {
-                foreach (var levelElement in value.EnumerateArray())
+                foreach (Hashtable levelTable in levelTables)
                 {
-                    levels.Add(levelSerializer.Deserialize(levelElement));
+                    levels.Add(levelSerializer.Deserialize(levelTable));
                 }
             }
-
-            return new Campaign(name, levels);
+            return new Campaign(table[nameKey] as string, levels);
         }
     }
 }

@@ -1,9 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using System.Text;
-using System.Text.Json;
 using QuaneLio.Common.Campaigns.Model;
+using QuaneLio.Common.Vendor.JSON;
 
 namespace QuaneLio.Common.Campaigns.Serializers
 {
@@ -31,50 +30,40 @@ namespace QuaneLio.Common.Campaigns.Serializers
 
         public string Serialize(IList<Campaign> campaigns)
         {
-            using (var stream = new MemoryStream())
+            var campaignTables = new ArrayList();
+            foreach (var campaign in campaigns)
             {
-                using (var writer = new Utf8JsonWriter(stream))
-                {
-                    writer.WriteStartObject();
-                    if (DocumentVersion.HasValue)
-                    {
-                        writer.WriteNumber(versionKey, DocumentVersion.Value);
-                    }
-                    writer.WriteStartArray(campaignsKey);
-                    foreach (var campaign in campaigns)
-                    {
-                        campaignSerializer.Serialize(writer, campaign);
-                    }
-                    writer.WriteEndArray();
-                    writer.WriteEndObject();
-                }
-                return Encoding.UTF8.GetString(stream.ToArray());
+                campaignTables.Add(campaignSerializer.Serialize(campaign));
             }
+            var document = new Hashtable();
+            if (DocumentVersion.HasValue)
+            {
+                document[versionKey] = DocumentVersion.Value;
+            }
+            document[campaignsKey] = campaignTables;
+            return JSON.JsonEncode(document);
         }
 
         public IList<Campaign> Deserialize(string json)
         {
-            using (var document = JsonDocument.Parse(json))
+            var document = (Hashtable)JSON.JsonDecode(json);
+
+            DocumentVersion = null;
+            if (document[versionKey] is double)
             {
-                var root = document.RootElement;
-                JsonElement value;
-
-                DocumentVersion = null;
-                if (root.TryGetProperty(versionKey, out value) && value.ValueKind == JsonValueKind.Number)
-                {
-                    DocumentVersion = value.GetInt32();
-                }
-
-                var campaigns = new List<Campaign>();
-                if (root.TryGetProperty(campaignsKey, out value) && value.ValueKind == JsonValueKind.Array)
-                {
-                    foreach (var campaignElement in value.EnumerateArray())
-                    {
-                        campaigns.Add(campaignSerializer.Deserialize(campaignElement));
-                    }
-                }
-                return campaigns;
+                DocumentVersion = Convert.ToInt32(document[versionKey]);
             }
+
+            var campaigns = new List<Campaign>();
+            var campaignTables = document[campaignsKey] as ArrayList;
+            if (campaignTables != null)
+            {
+                foreach (Hashtable campaignTable in campaignTables)
+                {
+                    campaigns.Add(campaignSerializer.Deserialize(campaignTable));
+                }
+            }
+            return campaigns;
         }
     }
 }

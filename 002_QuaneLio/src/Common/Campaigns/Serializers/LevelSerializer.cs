@@ -1,4 +1,5 @@
-using System.Text.Json;
+using System;
+using System.Collections;
 using QuaneLio.Common.Campaigns.Model;
 
 namespace QuaneLio.Common.Campaigns.Serializers
@@ -16,66 +17,32 @@ namespace QuaneLio.Common.Campaigns.Serializers
         private const string bestTimeKey = "bestTime";
         private const string bestScoreKey = "bestScore";
 
-        public LevelSerializer()
+        public Hashtable Serialize(Level level)
         {
+            var table = new Hashtable();
+            table[layoutKey] = level.Layout;
+            table[tilesKey] = level.Tiles;
+            table[unlockedKey] = level.IsUnlocked;
+            table[bestTimeKey] = level.BestTime;
+            table[bestScoreKey] = level.BestScore;
+            return table;
         }
 
-        public void Serialize(Utf8JsonWriter writer, Level level)
+        public Level Deserialize(Hashtable table)
         {
-            writer.WriteStartObject();
-            writer.WriteString(layoutKey, level.Layout);
-            WriteNumber(writer, tilesKey, level.Tiles);
-            writer.WriteBoolean(unlockedKey, level.IsUnlocked);
-            if (level.BestTime.HasValue)
-            {
-                writer.WriteNumber(bestTimeKey, level.BestTime.Value);
-            }
-            else
-            {
-                writer.WriteNull(bestTimeKey);
-            }
-            WriteNumber(writer, bestScoreKey, level.BestScore);
-            writer.WriteEndObject();
-        }
-
-        public Level Deserialize(JsonElement element)
-        {
-            string layout = null;
-            JsonElement value;
-            if (element.TryGetProperty(layoutKey, out value) && value.ValueKind == JsonValueKind.String)
-            {
-                layout = value.GetString();
-            }
-
-            bool isUnlocked = element.TryGetProperty(unlockedKey, out value) && value.ValueKind == JsonValueKind.True;
-
             float? bestTime = null;
-            if (element.TryGetProperty(bestTimeKey, out value) && value.ValueKind == JsonValueKind.Number)
+            if (table[bestTimeKey] is double)
             {
-                bestTime = value.GetSingle();
+                bestTime = (float)(double)table[bestTimeKey];
             }
-
-            return new Level(layout, ReadInt(element, tilesKey), isUnlocked, bestTime, ReadInt(element, bestScoreKey));
+            return new Level(table[layoutKey] as string, ReadInt(table, tilesKey), true.Equals(table[unlockedKey]), bestTime, ReadInt(table, bestScoreKey));
         }
 
-        private static void WriteNumber(Utf8JsonWriter writer, string key, int? number)
+        private static int? ReadInt(Hashtable table, string key)
         {
-            if (number.HasValue)
+            if (table[key] is double)
             {
-                writer.WriteNumber(key, number.Value);
-            }
-            else
-            {
-                writer.WriteNull(key);
-            }
-        }
-
-        private static int? ReadInt(JsonElement element, string key)
-        {
-            JsonElement value;
-            if (element.TryGetProperty(key, out value) && value.ValueKind == JsonValueKind.Number)
-            {
-                return value.GetInt32();
+                return Convert.ToInt32(table[key]);
             }
             return null;
         }

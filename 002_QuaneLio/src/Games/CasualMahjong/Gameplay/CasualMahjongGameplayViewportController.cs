@@ -6,7 +6,7 @@ namespace QuaneLio.Games.CasualMahjong.Gameplay
 {
 	/// <summary>
 	/// Keeps the board clear of the HUD: the button column on the left, the time bar on the right
-	/// when it is shown, and the banner at the bottom while banners are displayed.
+	/// when it is shown, and the current banner's height at the bottom while banners are displayed.
 	/// </summary>
 	public class CasualMahjongGameplayViewportController : GameplayViewportControllerBase
 	{
@@ -16,12 +16,6 @@ namespace QuaneLio.Games.CasualMahjong.Gameplay
 		/// </summary>
 		private const float TimeBarPictureSize = 22f;
 		private const float TimeBarMargin = 5f;
-
-		/// <summary>
-		/// A standard banner is 50 density-independent pixels tall (160 dpi is one pixel per unit).
-		/// </summary>
-		private const float BannerHeightInDensityIndependentPixels = 50f;
-		private const float BaseDpi = 160f;
 
 		/// <summary>
 		/// The HUD column as GamePlayGUI lays it out: a SMALL slot at the left edge, with the same
@@ -61,8 +55,7 @@ namespace QuaneLio.Games.CasualMahjong.Gameplay
 				{
 					return 0f;
 				}
-				float dpi = Screen.dpi > 0f ? Screen.dpi : BaseDpi;
-				return BannerHeightInDensityIndependentPixels * dpi / BaseDpi;
+				return AdvertisingManager.CurrentBannerAdController.GetBannerAdSize().y;
 			}
 		}
 	}

@@ -1,3 +1,5 @@
+// Stand-in for the vendored JSON library of the game's common code (QuaneLio.Common.Vendor.JSON.JSON), handing on
+// to System.Text.Json.
 using System;
 using System.Collections;
 using System.Globalization;
