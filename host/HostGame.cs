@@ -25,6 +25,7 @@ namespace Host
 
 		int recordedShown;
 		float elapsed;
+		bool paused;
 		List<tile> listedTiles = new List<tile>();
 
 		/// <summary>True once the game asked to quit or a quit command came.</summary>
@@ -46,6 +47,7 @@ namespace Host
 			FacebookStandIn.StorePath = settings.FacebookStore;
 			recordedShown = 0;
 			elapsed = 0f;
+			paused = false;
 			listedTiles = new List<tile>();
 			Finished = false;
 
@@ -93,11 +95,10 @@ namespace Host
 						break;
 					case "pause":
 						// The app is in the background: no frames run until resume.
-						Engine.Pause(true);
-						seconds = 0f;
+						Engine.Pause(paused = true);
 						break;
 					case "resume":
-						Engine.Pause(false);
+						Engine.Pause(paused = false);
 						break;
 					case "adclick":
 						note = "ad clicked: " + (AdMobStandIn.Click() ?? "no ad on screen");
@@ -123,7 +124,7 @@ namespace Host
 
 		void RunFrames(float seconds)
 		{
-			if (seconds > 0f)
+			if (seconds > 0f && !paused)
 			{
 				Engine.Run(seconds);
 				elapsed += seconds;
@@ -281,6 +282,12 @@ namespace Host
 				text.Append("labels: ").Append(string.Join(" ", labels)).Append('\n');
 			}
 
+			List<string> images = Engine.Gui.Where(item => item.Kind != "button" && item.Texture != null).Select(item => item.Texture).ToList();
+			if (images.Count > 0)
+			{
+				text.Append("images: ").Append(string.Join(" ", images)).Append('\n');
+			}
+
 			AppendTiles(text);
 			AppendRecorded(text);
 			return text.ToString();
@@ -338,18 +345,6 @@ namespace Host
 			}
 		}
 
-		/// <summary>One recording; long details (analytics URLs) cut short, exceptions in full.</summary>
-		static string Entry(Recorded recorded)
-		{
-			const int MaxDetail = 120;
-			string detail = recorded.Detail ?? string.Empty;
-			if (recorded.Kind != "exception" && detail.Length > MaxDetail)
-			{
-				detail = detail.Substring(0, MaxDetail) + "...";
-			}
-			return recorded.Kind + ": " + detail;
-		}
-
 		void AppendRecorded(StringBuilder text)
 		{
 			List<Recorded> recorded = Engine.Recorded;
@@ -361,7 +356,7 @@ namespace Host
 			int repeats = 0;
 			for (int i = recordedShown; i <= recorded.Count; i++)
 			{
-				string entry = i < recorded.Count ? Entry(recorded[i]) : null;
+				string entry = i < recorded.Count ? recorded[i].Kind + ": " + recorded[i].Detail : null;
 				if (entry == last)
 				{
 					repeats++;

@@ -169,8 +169,7 @@ namespace Tests
 
 			Assert.Equal("Easy", Campaigns.CurrentCampaign.Name);
 			Assert.Contains("labels: \"Easy\" \"1\" \"2\" \"3\" \"4\" \"5\" \"6\"\n", screen);
-			string[] dragons = Engine.Gui.Where(item => item.Kind == "box").Select(item => Path.GetFileName(item.Texture)).ToArray();
-			Assert.Equal(new[]
+			Assert.Contains("images: " + string.Join(" ", new[]
 			{
 				"Dragon", "Dragon", "Dragon",               // 239.9 s
 				"Dragon", "Dragon", "DragonGray",           // 240 s
@@ -178,7 +177,7 @@ namespace Tests
 				"Dragon", "DragonGray", "DragonGray",       // 479 s
 				"DragonGray", "DragonGray", "DragonGray",   // 480 s
 				"DragonGray", "DragonGray", "DragonGray",   // none
-			}, dragons);
+			}) + "\n", screen);
 			NoException();
 		}
 

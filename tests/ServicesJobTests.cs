@@ -268,7 +268,12 @@ namespace Tests
 			Run("press ShuffleButton", "back", "press Yes", "press 1");
 			Assert.DoesNotContain(Since("ad"), a => a.StartsWith("Show", StringComparison.Ordinal) || a.StartsWith("LoadBannerAd", StringComparison.Ordinal));
 
+			// In the background no frames run, so the game's clock holds.
 			Run("pause");
+			var clock = UnityEngine.Object.FindObjectOfType<QuaneLio.MahjongBase.Game.GameAdapterBase>().TimeController;
+			float elapsed = clock.ElapsedTime;
+			Run("wait 5");
+			Assert.Equal(elapsed, clock.ElapsedTime);
 			string screen = Run("resume");
 			Assert.Contains("modal: OkMessageWindowDrawer", screen);
 			Assert.Contains("\"Thank you!\" \"Thanks for supporting Casual Mahjong! Ads are turned off for the next hour.\"", screen);

@@ -6,7 +6,7 @@ namespace UnityStandIn
 	public static class AdMobStandIn
 	{
 		/// <summary>
-		/// Clicks the banner on screen (raises AdmobAdAgent.OnLeaveApplication), else the last interstitial shown
+		/// Clicks the banner on screen (raises AdmobAdAgent.OnLeaveApplication), else an interstitial not yet dismissed
 		/// (OnLeaveApplicationInterstitial). Returns "banner", "interstitial", or null when no ad was shown.
 		/// </summary>
 		public static string Click()

@@ -135,12 +135,16 @@ public class AdmobAd
 		Engine.Defer(() =>
 		{
 			AdmobAdAgent.RaisePresentScreenInterstitial();
-			Engine.Defer(AdmobAdAgent.RaiseDismissScreenInterstitial);
+			Engine.Defer(() =>
+			{
+				interstitialShown = false;
+				AdmobAdAgent.RaiseDismissScreenInterstitial();
+			});
 		});
 	}
 
 	/// <summary>
-	/// A click on the banner on screen, else on the last interstitial shown: the plugin reports that the user
+	/// A click on the banner on screen, else on the interstitial on screen: the plugin reports that the user
 	/// left the application. Returns what was clicked ("banner", "interstitial") or null.
 	/// </summary>
 	internal string Click()
