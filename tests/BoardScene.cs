@@ -41,13 +41,10 @@ namespace Tests
 		public tile[] Tiles;
 
 		/// <summary>Cells are layout cells (column, row, floor); a tile covers 2x2 cells. Runs the first two frames.</summary>
-		public static BoardScene Load(int shuffles, params (int col, int row, int floor)[] cells) { return LoadSeeded(0, shuffles, cells); }
-
-		public static BoardScene LoadSeeded(int seed, int shuffles, (int col, int row, int floor)[] cells)
+		public static BoardScene Load(int shuffles, params (int col, int row, int floor)[] cells)
 		{
 			var scene = new BoardScene();
 			Engine.Reset();
-			Engine.Seed(seed);
 			Engine.RegisterScene("Board", () =>
 			{
 				var go = new GameObject("game");

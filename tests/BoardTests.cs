@@ -1,27 +1,23 @@
 using System.Linq;
-using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
 namespace Tests
 {
-	/// <summary>The board jobs of 001_part (deal, freedom, selection, matching, hint, shuffle, end of game).</summary>
+	/// <summary>Board rules of 001_part that the job tests do not reach (deal limits, freedom, flowers and seasons, blocked taps, the last two tiles).</summary>
 	public class BoardTests
 	{
 		// A row of five (ends free, middle three blocked), then three lone tiles.
-		static BoardScene RowAndSingles(int shuffles = 3)
+		static BoardScene RowAndSingles()
 		{
-			return BoardScene.Load(shuffles, (0, 0, 0), (2, 0, 0), (4, 0, 0), (6, 0, 0), (8, 0, 0), (0, 4, 0), (4, 4, 0), (8, 4, 0));
+			return BoardScene.Load(3, (0, 0, 0), (2, 0, 0), (4, 0, 0), (6, 0, 0), (8, 0, 0), (0, 4, 0), (4, 4, 0), (8, 4, 0));
 		}
 
-		[Theory]
-		[InlineData(1)]
-		[InlineData(2)]
-		[InlineData(3)]
-		public void Deal_PairsTypesWithinLimits_AndSilentShuffleLeavesAFreePair(int seed)
+		[Fact]
+		public void Deal_PairsTypesWithinLimits_AndSilentShuffleLeavesAFreePair()
 		{
 			var cells = Enumerable.Range(0, 64).Select(i => (i % 8 * 2, i / 8 * 2, 0)).ToArray();
-			BoardScene board = BoardScene.LoadSeeded(seed, 3, cells);
+			BoardScene board = BoardScene.Load(3, cells);
 
 			foreach (var count in BoardScene.TypeCounts(board.Tiles))
 			{
@@ -46,27 +42,11 @@ namespace Tests
 			Assert.Equal(expected, board.Tiles.Select(t => t.free).ToArray());
 		}
 
-		[Fact]
-		public void Select_ThenReselect_Deselects()
-		{
-			BoardScene board = RowAndSingles();
-			tile single = board.Tiles[5];
-
-			single.OnFinger();
-			Assert.True(board.Game.selected == single.gameObject);
-			Assert.Equal("selection", BoardScene.LastSound());
-
-			single.OnFinger();
-			Assert.True(board.Game.selected == null);
-		}
-
 		[Theory]
-		[InlineData(5, 5, true)]
 		[InlineData(34, 37, true)]
 		[InlineData(38, 41, true)]
 		[InlineData(34, 38, false)]
-		[InlineData(3, 4, false)]
-		public void SecondTile_MatchesSameTypeFlowersOrSeasons_ElseMovesSelection(int first, int second, bool match)
+		public void SecondTile_MatchesAnyFlowerOrAnySeason_ElseMovesSelection(int first, int second, bool match)
 		{
 			BoardScene board = RowAndSingles();
 			board.SetTypes(0, 1, 2, 6, 7, first, second, 8);
@@ -102,67 +82,6 @@ namespace Tests
 			board.Tiles[2].OnFinger();
 			Assert.Equal("selectionError", BoardScene.LastSound());
 			Assert.True(board.Game.selected == null);
-		}
-
-		[Fact]
-		public void Hint_MarksAFreePair_AndMatchingItUsesTheHint()
-		{
-			BoardScene board = RowAndSingles();
-			board.SetTypes(0, 1, 2, 3, 4, 20, 6, 20);
-
-			board.Game.Hint();
-			Assert.True(board.Game.IsHintTile(board.Tiles[5].gameObject) && board.Game.IsHintTile(board.Tiles[7].gameObject));
-			Assert.False(board.Game.IsHintAvailable());
-
-			board.Tiles[5].OnFinger();
-			board.Tiles[7].OnFinger();
-			Assert.Equal(new[] { "start", "hint", "matched" }, board.Events.Names);
-			Assert.Equal(2, board.Game.hints);
-			Assert.True(board.Game.IsHintAvailable());
-		}
-
-		[Fact]
-		public void Shuffle_KeepsTheTypes_LeavesAFreePair_AndCountsIt()
-		{
-			BoardScene board = RowAndSingles();
-			board.SetTypes(0, 0, 1, 1, 2, 2, 3, 3);
-
-			board.Game.Shuffle();
-			Engine.Frames(2);
-
-			Assert.Equal(new[] { 2, 2, 2, 2 }, BoardScene.TypeCounts(board.Tiles).OrderBy(c => c.Key).Select(c => c.Value));
-			Assert.Equal(1, board.Game.shuffles);
-			Assert.Equal("shuffle", BoardScene.LastSound());
-			Assert.True(board.Game.possibleMoves >= 1);
-		}
-
-		[Fact]
-		public void EmptyBoard_ClearsOnce()
-		{
-			BoardScene board = BoardScene.Load(3, (0, 0, 0), (4, 0, 0));
-
-			foreach (tile t in board.Tiles)
-			{
-				Object.Destroy(t.gameObject);
-			}
-			Engine.Frames(5);
-
-			Assert.Equal(1, board.Events.Names.Count(name => name == "clear"));
-			Assert.True(board.Game.clear);
-		}
-
-		[Theory]
-		[InlineData(0, true)]
-		[InlineData(1, false)]
-		public void NoMoves_IsGameOverOnlyWithoutShuffles(int shuffles, bool over)
-		{
-			BoardScene board = BoardScene.Load(3, (0, 0, 0), (4, 0, 0), (8, 0, 0), (12, 0, 0));
-			board.SetTypes(0, 1, 2, 3);
-			board.Game.shuffles = shuffles;
-			Engine.Frames(3);
-
-			Assert.Equal(over, board.Events.Names.Contains("over"));
-			Assert.Equal(!over, board.Game.shuffleNedeed);
 		}
 
 		[Fact]

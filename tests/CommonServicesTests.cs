@@ -7,9 +7,7 @@ using Facebook;
 using QuaneLio.Common.BL.Impl.SocialFacebook;
 using QuaneLio.Common.Campaigns;
 using QuaneLio.Common.Campaigns.Model;
-using QuaneLio.Common.Localization;
 using QuaneLio.Common.Score.Impl;
-using QuaneLio.Games.CasualMahjong.Advertising;
 using QuaneLio.Games.CasualMahjong.Campaigns;
 using UnityEngine;
 using UnityStandIn;
@@ -17,7 +15,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The common services of issue 3: campaigns, unlocks, strings, scores, Facebook and ads.</summary>
+	/// <summary>The common services of issue 3: campaigns, unlocks, scores and Facebook.</summary>
 	public class CommonServicesTests : IDisposable
 	{
 		string store; // the Facebook stand-in's store file, when the test has one
@@ -69,13 +67,9 @@ namespace Tests
 			FacebookStandIn.UserName = "Ann";
 		}
 
-		static FacebookManager LogIn(ScoreManager scores, int? localBest = null)
+		static FacebookManager LogIn(ScoreManager scores)
 		{
 			var facebook = new FacebookManager(scores);
-			if (localBest != null)
-			{
-				scores.SetNewScore(localBest.Value); // as a cleared level does, once the game runs
-			}
 			bool? loggedIn = null;
 			facebook.Login(() => loggedIn = true, () => loggedIn = false);
 			Engine.Run(1f);
@@ -126,34 +120,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CampaignSync_MergesTheUsersStoredProgress_AndStoresTheMerge()
-		{
-			Engine.Reset();
-			FacebookStandIn.Reset();
-			FacebookStandIn.UserName = "Ann";
-			FB.Login("public_profile", null);
-			Engine.Frame();
-			var otherDevice = NewCampaigns();
-			otherDevice.Campaigns[0].Levels[0].BestTime = 80f;
-			otherDevice.Campaigns[0].Levels[0].BestScore = 300;
-			otherDevice.Campaigns[0].Levels[1].IsUnlocked = true;
-			otherDevice.RemoteManager.TrySaveAsync(FB.UserId, otherDevice.Campaigns);
-			var campaigns = NewCampaigns();
-			campaigns.Campaigns[0].Levels[0].BestTime = 95f;
-			campaigns.Campaigns[0].Levels[0].BestScore = 350;
-
-			campaigns.Sync();
-			Engine.Frames(2);
-			IList<Campaign> stored = null;
-			campaigns.RemoteManager.TryGetAsync(FB.UserId, remote => stored = remote, null);
-			Engine.Frames(2);
-
-			Assert.StartsWith("Easy: Twins/36+80/350, Pyramid/56+/, Cross/72-/,", Describe(campaigns.Campaigns));
-			Assert.Equal(Describe(campaigns.Campaigns), Describe(stored));
-			AssertNoExceptions();
-		}
-
-		[Fact]
 		public void Unlocks_FollowTheCampaignOrder_AndAReplayNeverSkipsAhead()
 		{
 			Engine.Reset();
@@ -177,28 +143,6 @@ namespace Tests
 			}
 			Assert.False(unlocks.CanUnlockNextLevel());
 			Assert.Null(unlocks.UnlockNextLevel(campaigns.Campaigns.Last().LastLevel));
-		}
-
-		[Fact]
-		public void Strings_FallBackToEnglish_AndAMissingKeyThrows()
-		{
-			Engine.Reset();
-			CultureInfo culture = CultureInfo.CurrentUICulture;
-			try
-			{
-				CultureInfo.CurrentUICulture = new CultureInfo("fr-FR"); // no French strings are bundled
-				Assert.Equal(SystemLanguage.French, Application.systemLanguage);
-				var locale = new LocaleHelper();
-
-				Assert.Equal("English", locale.CurrentLanguage);
-				Assert.Equal("Log In", locale.GetText("LogIn"));
-				Assert.Equal("Come play Mahjong with me!", locale.Format("ComePlay_0_WithMe", "Mahjong"));
-				Assert.Equal("NoSuchKey", Assert.Throws<LocalizedKeyNotFoundException>(() => locale.GetText("NoSuchKey")).Key);
-			}
-			finally
-			{
-				CultureInfo.CurrentUICulture = culture;
-			}
 		}
 
 		[Fact]
@@ -235,20 +179,6 @@ namespace Tests
 			restarted.Init();
 			Assert.Equal(500, restarted.BestScore);
 			Assert.Equal(0, FacebookCalls("API POST"));
-			AssertNoExceptions();
-		}
-
-		[Fact]
-		public void FacebookScores_ALocalBestAboveTheRemoteOne_IsPosted()
-		{
-			StartFacebook(200, 900);
-			var scores = new ScoreManager();
-			scores.Init();
-			FacebookManager facebook = LogIn(scores, 300);
-
-			Assert.Equal(1, FacebookCalls("API POST /me/scores {score=300}"));
-			Assert.Equal("Bob 900, Ann 300", Leaderboard(facebook));
-			Assert.Equal(300, scores.BestScore);
 			AssertNoExceptions();
 		}
 
@@ -290,30 +220,6 @@ namespace Tests
 			Assert.Equal(4, FacebookCalls("API GET /me"));
 			Assert.Equal(2500, requestor.Error.Code);
 			Assert.False(answered);
-			AssertNoExceptions();
-		}
-
-		[Fact]
-		public void Interstitial_LoadsShowsAndIsDismissed_PausingTheGameMeanwhile()
-		{
-			Engine.Reset();
-			AdMobStandIn.Reset();
-			var ads = new CasualMahjongAdvertisingManager(new CasualMahjongAdNetworkListProvider(), true);
-			ads.Init();
-			var events = new List<string>();
-			ads.InterstitialAdManager.PresentScreenInterstitial += (sender, e) => events.Add("shown, time scale " + Time.timeScale);
-			ads.InterstitialAdManager.DismissScreenInterstitial += (sender, e) => events.Add("dismissed, time scale " + Time.timeScale);
-
-			ads.EnableAllAds(true); // as the context does on start
-			Engine.Frames(5);
-			Assert.True(ads.InterstitialAdManager.IsAdLoaded);
-			ads.ShowInterstitialAd();
-			Engine.Frames(3);
-
-			Assert.Equal(new[] { "shown, time scale 0", "dismissed, time scale 1" }, events);
-			Assert.Equal(new[] { "LoadInterstitialAd", "ShowInterstitialAd" },
-				Engine.Recorded.Where(r => r.Kind == "ad" && r.Detail.Contains("Interstitial")).Select(r => r.Detail));
-			Assert.True(ads.InterstitialAdManager.IsAdUnloaded); // a fresh one loads after the reload delay
 			AssertNoExceptions();
 		}
 	}

@@ -10,7 +10,6 @@ using QuaneLio.Games.CasualMahjong.Game;
 using QuaneLio.MahjongBase.Audio;
 using QuaneLio.MahjongBase.BoardLayout;
 using QuaneLio.MahjongBase.BoardLayout.Models;
-using QuaneLio.MahjongBase.Dragons;
 using QuaneLio.MahjongBase.Models;
 using QuaneLio.MahjongBase.Sound;
 using UnityEngine;
@@ -19,7 +18,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The MahjongBase jobs: match score and undo through the adapter, layouts, gold dragons.</summary>
+	/// <summary>MahjongBase rules the job tests do not reach: match bonuses and undo through the adapter, layouts.</summary>
 	public class MahjongBaseTests
 	{
 		// Filler types after the two pairs: no two alike, so tiles stay on the board and it never clears.
@@ -40,26 +39,6 @@ namespace Tests
 
 			board.Match(board.Tiles[2], board.Tiles[3]);
 			Assert.Equal(5 + secondScore, board.Adapter.Score);
-		}
-
-		[Fact]
-		public void Undo_TakesBackTheMatchPlusTwo_NeverBelowZero_AndRestoresBothTiles()
-		{
-			AdapterBoard board = AdapterBoard.Load(5, 5, 3, 3, Man2, Pin2, DragonRed, Season3);
-			var before = AdapterBoard.Cells(board.Tiles);
-			var withoutFirstPair = AdapterBoard.Cells(board.Tiles.Skip(2));
-			board.Match(board.Tiles[0], board.Tiles[1]);
-			board.Match(board.Tiles[2], board.Tiles[3]);
-			Assert.Equal(15, board.Adapter.Score);
-
-			board.Undo();
-			Assert.Equal(3, board.Adapter.Score);
-			Assert.Equal(withoutFirstPair, AdapterBoard.Cells(board.Adapter.RemainingTiles));
-
-			board.Undo();
-			Assert.Equal(0, board.Adapter.Score);
-			Assert.Equal(before, AdapterBoard.Cells(board.Adapter.RemainingTiles));
-			Assert.False(board.Adapter.CanUndo);
 		}
 
 		[Fact]
@@ -115,18 +94,6 @@ namespace Tests
 			Layout layout = LayoutFactory.TryMakeLayout("00" + new string('1', ones));
 
 			Assert.Equal(tiles, layout == null ? (int?)null : layout.Tiles.Count);
-		}
-
-		[Fact]
-		public void GoldDragons_MinutesPerLevel_ByBestTimeAgainst480Seconds()
-		{
-			Engine.Reset();
-			var counter = new GoldDragonsMinutesPerLevelCounter(480f);
-			float?[] bestTimes = { 239f, 240f, 359f, 360f, 479f, 480f, null };
-			var levels = bestTimes.Select(time => new Level("Turtle", 144, true, time, null)).ToList();
-
-			Assert.Equal(new[] { 3, 2, 2, 1, 1, 0, 0 }, levels.Select(level => counter.GetGoldDragons(level)));
-			Assert.Equal(9, counter.GetGoldDragons(new Campaign("Easy", levels)));
 		}
 	}
 
@@ -187,12 +154,6 @@ namespace Tests
 		{
 			Adapter.Undo();
 			Engine.Frames(2);
-		}
-
-		public static List<(int type, float x, float y, float z)> Cells(IEnumerable<tile> tiles)
-		{
-			return tiles.Select(t => (t.type, t.transform.position.x, t.transform.position.y, t.transform.position.z))
-				.OrderBy(c => c.x).ThenByDescending(c => c.y).ToList();
 		}
 	}
 

@@ -88,11 +88,10 @@ namespace Tests
 			Assert.NotNull(rays.GetComponent<iTween>());
 
 			CasualMahjongContext context = UnityEngine.Object.FindObjectOfType<CasualMahjongContext>();
-			Assert.True(Engine.ClickButton("Play"));
-			Engine.Run(1f);
+			var host = new HostGame();
+			host.Run("press Play");
 			Assert.Equal("Campaigns", Engine.LoadedScene);
-			Assert.True(Engine.ClickButton("MainMenuButton"));
-			Engine.Run(1f);
+			host.Run("press MainMenuButton");
 			Assert.Equal("MainMenu", Engine.LoadedScene);
 			Assert.Same(context, Assert.Single((CasualMahjongContext[])UnityEngine.Object.FindObjectsOfType(typeof(CasualMahjongContext))));
 			NoException();
@@ -213,11 +212,9 @@ namespace Tests
 				Assert.IsType<CloseButtonModalWindowDrawer>(Context().ModalWindowManager.CurrentModalWindow);
 				Assert.Contains(Engine.Gui, item => item.Text == ReminderText);
 
-				Assert.True(Engine.ClickButton("BtCloseStyle"));
-				Engine.Run(5f);
-				Assert.Null(Context().ModalWindowManager.CurrentModalWindow);
-
 				var host = new HostGame();
+				Assert.Contains("modal: none", host.Run("press BtCloseStyle"));
+
 				string screen = host.StartFresh(new HostSettings { PrefsFile = prefs });
 				Assert.Contains("modal: none", screen);
 				screen = host.Run("wait 2");

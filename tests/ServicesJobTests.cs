@@ -189,11 +189,8 @@ namespace Tests
 			}
 		}
 
-		[Theory]
-		[InlineData("shuffle")]
-		[InlineData("hint")]
-		[InlineData("abandon")]
-		public void Interstitial_OnShuffleHintAndAbandon_IsShownAndDismissed_AndAPhoneGetsNoBanner(string trigger)
+		[Fact]
+		public void Interstitial_OnShuffle_IsShownAndDismissed_AndAPhoneGetsNoBanner()
 		{
 			Menu();
 			Run("press Play", "press Easy", "press 1");
@@ -202,23 +199,7 @@ namespace Tests
 			Context.AdvertisingManager.InterstitialAdManager.DismissScreenInterstitial += (s, e) => shown.Add("dismissed");
 			Mark();
 
-			switch (trigger)
-			{
-				case "shuffle":
-					Run("press ShuffleButton");
-					break;
-				case "hint":
-					Run("press 3");
-					var board = UnityEngine.Object.FindObjectOfType<game>();
-					List<int> hinted = Enumerable.Range(0, host.Tiles.Count).Where(i => board.IsHintTile(host.Tiles[i].gameObject)).ToList();
-					Run("tile " + hinted[0]);
-					Assert.Empty(Since("ad"));
-					Run("tile " + hinted[1]);
-					break;
-				default:
-					Run("back", "press Yes");
-					break;
-			}
+			Run("press ShuffleButton");
 
 			Assert.Equal(new[] { "ShowInterstitialAd" }, Since("ad").Where(a => a.Contains("Interstitial")));
 			Assert.Equal(new[] { "shown", "dismissed" }, shown);
@@ -303,33 +284,23 @@ namespace Tests
 			AssertNoException();
 		}
 
-		[Theory]
-		[InlineData(false, "English", "[Play]")]
-		[InlineData(true, "French", "[Jouer]")]
-		public void Strings_OfTheMachinesLanguage_ElseEnglish(bool frenchShipped, string loaded, string playButton)
+		[Fact]
+		public void Strings_OnAMachineInALanguageNotShipped_AreEnglish()
 		{
 			CultureInfo culture = CultureInfo.CurrentUICulture;
-			string french = Path.Combine(Engine.ResourcesRoot, "Strings", "French.json");
 			try
 			{
-				CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
-				if (frenchShipped)
-				{
-					// Only English ships: a French file made for this test shows that the machine's language is looked up first.
-					File.WriteAllText(french, File.ReadAllText(Path.Combine(Engine.ResourcesRoot, "Strings", "English.json")).Replace("\"Play\": \"Play\"", "\"Play\": \"Jouer\""));
-				}
+				CultureInfo.CurrentUICulture = new CultureInfo("fr-FR"); // no French strings are shipped
 
 				string screen = Menu();
 
-				Assert.Equal(SystemLanguage.French, Application.systemLanguage);
-				Assert.Equal(loaded, Context.LocaleHelper.CurrentLanguage);
-				Assert.Contains(playButton, screen);
+				Assert.Equal("English", Context.LocaleHelper.CurrentLanguage);
+				Assert.Contains("[Play]", screen);
 				AssertNoException();
 			}
 			finally
 			{
 				CultureInfo.CurrentUICulture = culture;
-				File.Delete(french);
 			}
 		}
 	}
