@@ -30,8 +30,6 @@ namespace UnityEngine
 		/// <summary>The switch happens at the end of the frame.</summary>
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
 
-		public static int loadedLevel { get { return Engine.loadedLevel; } }
-
 		public static void Quit() { Engine.Quit(); }
 
 		public static void OpenURL(string url) { Engine.Record("url", url); }
@@ -70,21 +68,9 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return false; } }
 
-		public static void Log(object message)
-		{
-			if (Engine.Verbose)
-			{
-				Console.Error.WriteLine(message);
-			}
-		}
+		public static void Log(object message) { }
 
-		public static void LogWarning(object message)
-		{
-			if (Engine.Verbose)
-			{
-				Console.Error.WriteLine("Warning: " + message);
-			}
-		}
+		public static void LogWarning(object message) { }
 
 		public static void LogException(Exception exception)
 		{

@@ -10,16 +10,6 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		AudioClip assignedClip;
-
-		public AudioClip clip
-		{
-			get { return assignedClip; }
-			set { assignedClip = value; }
-		}
-
-		public void Play() { Engine.Record("sound", assignedClip == null ? null : assignedClip.name); }
-
 		public void PlayOneShot(AudioClip clip) { Engine.Record("sound", clip == null ? null : clip.name); }
 	}
 

@@ -13,7 +13,7 @@ namespace UnityEngine
 
 		static readonly GUISkin defaultSkin = new GUISkin();
 		static GUISkin currentSkin;
-		// Offsets of the open groups and windows, in GUI coordinates (before the matrix).
+		// Offsets of the open groups and windows, in GUI coordinates.
 		static readonly List<Vector2> groups = new List<Vector2>();
 
 		public static Color color { get; set; }
@@ -38,7 +38,6 @@ namespace UnityEngine
 		{
 			color = Color.white;
 			enabled = true;
-			matrix = Matrix4x4.identity;
 			depth = 0;
 			currentSkin = null;
 			groups.Clear();
@@ -122,14 +121,11 @@ namespace UnityEngine
 			return clientRect;
 		}
 
-		/// <summary>Screen rect (GUI coordinates, y down) of a rect given in the current group: offsets, then the
-		/// matrix's scale and translation (rotation ignored).</summary>
+		/// <summary>Screen rect (GUI coordinates, y down) of a rect given in the current group.</summary>
 		internal static Rect ToScreen(Rect position)
 		{
 			Vector2 origin = groups.Count > 0 ? groups[groups.Count - 1] : new Vector2(0f, 0f);
-			Matrix4x4 m = matrix;
-			return new Rect(m.m00 * (origin.x + position.x) + m.m03, m.m11 * (origin.y + position.y) + m.m13,
-				m.m00 * position.width, m.m11 * position.height);
+			return new Rect(origin.x + position.x, origin.y + position.y, position.width, position.height);
 		}
 	}
 }

@@ -108,13 +108,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A skin: the built-in styles label, box, button and window (named so), plus the named styles the host puts in
+	/// A skin: the built-in styles label, button and window (named so), plus the named styles the host puts in
 	/// customStyles. A plain class here (Unity's is an asset), so references to it are shared, never cloned.
 	/// </summary>
 	public class GUISkin
 	{
 		public GUIStyle label { get; set; }
-		public GUIStyle box { get; set; }
 		public GUIStyle button { get; set; }
 		public GUIStyle window { get; set; }
 		public GUIStyle[] customStyles { get; set; }
@@ -122,7 +121,6 @@ namespace UnityEngine
 		public GUISkin()
 		{
 			label = new GUIStyle { name = "label" };
-			box = new GUIStyle { name = "box" };
 			button = new GUIStyle { name = "button" };
 			window = new GUIStyle { name = "window" };
 			customStyles = new GUIStyle[0];
@@ -131,7 +129,7 @@ namespace UnityEngine
 		/// <summary>The built-in or custom style of that name (case ignored, as Unity does); null if there is none.</summary>
 		public GUIStyle FindStyle(string styleName)
 		{
-			foreach (GUIStyle style in new[] { label, box, button, window })
+			foreach (GUIStyle style in new[] { label, button, window })
 			{
 				if (style != null && string.Equals(style.name, styleName, StringComparison.OrdinalIgnoreCase))
 					return style;

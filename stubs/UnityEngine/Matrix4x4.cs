@@ -1,27 +1,12 @@
-// Stand-in for Unity's UnityEngine.Matrix4x4: the GUI matrix. The GUI stand-in reads only its scale (m00, m11) and
-// translation (m03, m13).
-using System;
-
+// Stand-in for Unity's UnityEngine.Matrix4x4: the game only sets GUI.matrix to identity, which the GUI stand-in
+// does not read.
 namespace UnityEngine
 {
 	public struct Matrix4x4
 	{
-		public float m00, m01, m02, m03;
-		public float m10, m11, m12, m13;
-		public float m20, m21, m22, m23;
-		public float m30, m31, m32, m33;
-
 		public static Matrix4x4 identity
 		{
-			get
-			{
-				var m = new Matrix4x4();
-				m.m00 = 1f;
-				m.m11 = 1f;
-				m.m22 = 1f;
-				m.m33 = 1f;
-				return m;
-			}
+			get { return new Matrix4x4(); }
 		}
 	}
 }

@@ -97,8 +97,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		readonly Transform ownTransform;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, true) { }
 
 		internal GameObject(string name, bool live)

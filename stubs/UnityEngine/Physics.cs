@@ -18,14 +18,7 @@ namespace UnityEngine
 	/// <summary>A box around the object's position (rotation and scale are not applied; nothing rotates).</summary>
 	public class BoxCollider : Collider
 	{
-		Vector3 boxCenter;
 		Vector3 boxSize = new Vector3(1f, 1f, 1f);
-
-		public Vector3 center
-		{
-			get { return boxCenter; }
-			set { boxCenter = value; }
-		}
 
 		public Vector3 size
 		{
@@ -35,7 +28,7 @@ namespace UnityEngine
 
 		internal override void GetBox(out Vector3 min, out Vector3 max)
 		{
-			Vector3 middle = transform.position + boxCenter;
+			Vector3 middle = transform.position;
 			Vector3 half = boxSize * 0.5f;
 			min = middle - half;
 			max = middle + half;

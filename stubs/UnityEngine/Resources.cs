@@ -12,8 +12,6 @@ namespace UnityEngine
 		static readonly string[] TextExtensions = { ".json", ".txt", ".lay", ".bytes" };
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		public static Object Load(string path, Type systemTypeInstance)

@@ -24,8 +24,6 @@ namespace UnityEngine
 
 		/// <summary>max is exclusive.</summary>
 		public static int Range(int min, int max) { return generator.Next(min, max); }
-
-		public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
 	}
 
 	public struct Mathf

@@ -54,7 +54,6 @@ namespace UnityStandIn
 		static readonly string DefaultResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static float FrameTime { get; set; } = DefaultFrameTime;
-		public static bool Verbose { get; set; }
 		public static bool QuitRequested { get; set; }
 		public static List<Recorded> Recorded { get; } = new List<Recorded>();
 		public static string ResourcesRoot { get; set; } = DefaultResourcesRoot;

@@ -10,7 +10,7 @@ namespace UnityStandIn
 	public class GuiItem
 	{
 		public string Kind;         // "button", "label", "box", "texture", "window"
-		public Rect ScreenRect;     // GUI coordinates (y down), after groups and GUI.matrix
+		public Rect ScreenRect;     // GUI coordinates (y down), after groups
 		public string Text;         // null when the content is a texture
 		public string Style;        // GUIStyle.name; null for DrawTexture
 		public string Texture;      // the texture drawn; for a button its style's normal background
