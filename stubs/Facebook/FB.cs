@@ -47,7 +47,6 @@ public static class FB
 
 	private static bool isLoggedIn;
 	private static string userId = string.Empty;
-	private static int feedPosts;
 
 	public static bool IsLoggedIn
 	{
@@ -126,45 +125,36 @@ public static class FB
 
 	/// <summary>
 	/// Sends the request to the given IDs, or, with none given, to every friend in the store that is not
-	/// excluded (at most maxRecipients). With nobody to send to, the dialog is cancelled and no request is made.
+	/// excluded. With nobody to send to, the dialog is cancelled and no request is made. The game asks only
+	/// while logged in.
 	/// </summary>
 	public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null,
 		int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
 	{
-		FBResult result;
-		if (!isLoggedIn)
+		var store = FacebookStore.Open();
+		IEnumerable<string> recipients = to;
+		if (recipients == null)
 		{
-			result = FacebookGraph.NotLoggedInError();
-			Engine.Record("facebook", "AppRequest \"" + title + "\" \"" + message + "\": not logged in");
+			var excluded = excludeIds ?? new string[0];
+			recipients = store.FriendsOf(userId).Select(friend => friend.Id).Where(id => !excluded.Contains(id));
+		}
+		var recipientList = recipients.ToList();
+
+		var answer = new Dictionary<string, object>();
+		if (recipientList.Count == 0)
+		{
+			answer["cancelled"] = true;
+			Engine.Record("facebook", "AppRequest \"" + title + "\" \"" + message + "\": cancelled (nobody to invite)");
 		}
 		else
 		{
-			var store = FacebookStore.Open();
-			IEnumerable<string> recipients = to;
-			if (recipients == null)
-			{
-				var excluded = excludeIds ?? new string[0];
-				recipients = store.FriendsOf(userId).Select(friend => friend.Id).Where(id => !excluded.Contains(id));
-				if (maxRecipients != null) recipients = recipients.Take(maxRecipients.Value);
-			}
-			var recipientList = recipients.ToList();
-
-			var answer = new Dictionary<string, object>();
-			if (recipientList.Count == 0)
-			{
-				answer["cancelled"] = true;
-				Engine.Record("facebook", "AppRequest \"" + title + "\" \"" + message + "\": cancelled (nobody to invite)");
-			}
-			else
-			{
-				var request = store.AddRequest(userId, recipientList, title, message, data);
-				store.Save();
-				answer["request"] = request.Id;
-				answer["to"] = recipientList;
-				Engine.Record("facebook", "AppRequest " + request.Id + " \"" + title + "\" \"" + message + "\" to " + string.Join(",", recipientList));
-			}
-			result = new FBResult(JsonSerializer.Serialize(answer), null, null);
+			var request = store.AddRequest(userId, recipientList, title, message, data);
+			store.Save();
+			answer["request"] = request.Id;
+			answer["to"] = recipientList;
+			Engine.Record("facebook", "AppRequest " + request.Id + " \"" + title + "\" \"" + message + "\" to " + string.Join(",", recipientList));
 		}
+		var result = new FBResult(JsonSerializer.Serialize(answer), null, null);
 
 		Engine.Defer(() =>
 		{
@@ -172,6 +162,9 @@ public static class FB
 		});
 	}
 
+	/// <summary>
+	/// Recorded only: the game passes no callback.
+	/// </summary>
 	public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "",
 		string linkDescription = "", string picture = "", string mediaSource = "", string actionName = "",
 		string actionLink = "", string reference = "", Dictionary<string, string[]> properties = null,
@@ -196,15 +189,6 @@ public static class FB
 			}
 		}
 		Engine.Record("facebook", detail.ToString());
-
-		feedPosts++;
-		var answer = new Dictionary<string, object>();
-		answer["post_id"] = (isLoggedIn ? userId : "0") + "_" + feedPosts;
-		var result = new FBResult(JsonSerializer.Serialize(answer), null, null);
-		Engine.Defer(() =>
-		{
-			if (callback != null) callback(result);
-		});
 	}
 
 	public sealed class AppEvents
@@ -230,7 +214,6 @@ public static class FB
 	{
 		isLoggedIn = false;
 		userId = string.Empty;
-		feedPosts = 0;
 	}
 
 	private static List<string> SplitScope(string scope)
