@@ -9,10 +9,6 @@ namespace QuaneLio.Common.Campaigns
     /// </summary>
     public abstract class VersionManager
     {
-        protected VersionManager()
-        {
-        }
-
         public abstract int CurrentVersion { get; }
 
         /// <summary>

@@ -12,10 +12,6 @@ namespace QuaneLio.Common.Device
         private const float baseLongSide = 480f;
         private const float baseShortSide = 320f;
 
-        public UIScaleFactor()
-        {
-        }
-
         public int ScaleFactor
         {
             get

@@ -1,10 +1,4 @@
+// GameManagerBase imports this namespace but uses nothing from it; the empty block makes the namespace exist.
 namespace QuaneLio.Common.BL.SocialFacebook
 {
-	/// <summary>
-	/// GameManagerBase imports this namespace but uses nothing from it; this type only makes the
-	/// namespace exist.
-	/// </summary>
-	internal static class NamespacePlaceholder
-	{
-	}
 }

@@ -16,10 +16,6 @@ namespace QuaneLio.Common.Campaigns.Serializers
         private const string bestTimeKey = "bestTime";
         private const string bestScoreKey = "bestScore";
 
-        public LevelSerializer()
-        {
-        }
-
         public void Serialize(Utf8JsonWriter writer, Level level)
         {
             writer.WriteStartObject();

@@ -1,9 +1,4 @@
+// Files import this namespace but use nothing from it; the empty block makes the namespace exist.
 namespace QuaneLio.Common.RemoteConfiguration.API
 {
-    /// <summary>
-    /// Placeholder so the namespace exists: files import it but use nothing from it.
-    /// </summary>
-    internal static class RemoteConfigurationNamespace
-    {
-    }
 }

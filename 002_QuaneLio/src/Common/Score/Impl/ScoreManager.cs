@@ -13,9 +13,6 @@ namespace QuaneLio.Common.Score.Impl {
 
         public event EventHandler<ScoreUpdateEventArgs> BestScoreUpdated;
 
-        public ScoreManager() {
-        }
-
         /// <summary>
         /// Loads the stored best score (null when none is stored) and reports a stored one.
         /// </summary>

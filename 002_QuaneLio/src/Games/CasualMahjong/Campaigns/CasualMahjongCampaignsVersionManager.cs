@@ -7,10 +7,6 @@ namespace QuaneLio.Games.CasualMahjong.Campaigns
 	/// </summary>
 	public class CasualMahjongCampaignsVersionManager : MahjongCampaignsVersionManagerBase
 	{
-		public CasualMahjongCampaignsVersionManager()
-		{
-		}
-
 		public override int CurrentVersion
 		{
 			get

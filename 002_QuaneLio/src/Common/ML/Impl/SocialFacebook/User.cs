@@ -13,10 +13,6 @@ namespace QuaneLio.Common.ML.Impl.SocialFacebook
 
 		public event PictureChangedHandler PictureChanged;
 
-		public User()
-		{
-		}
-
 		#region IUser implementation
 
 		public string ID { get; set; }
