@@ -10,7 +10,7 @@ namespace UnityStandIn
 	public class GuiItem
 	{
 		public string Kind;         // "button", "label", "box", "texture", "window"
-		public Rect ScreenRect;     // GUI coordinates (y down), after groups and GUI.matrix
+		public Rect ScreenRect;     // GUI coordinates (y down), after groups
 		public string Text;         // null when the content is a texture
 		public string Style;        // GUIStyle.name; null for DrawTexture
 		public string Texture;      // the texture drawn; for a button its style's normal background
@@ -44,18 +44,6 @@ namespace UnityStandIn
 		{
 			guiClickPending = true;
 			guiClickPoint = guiPoint;
-		}
-
-		/// <summary>Clicks the centre of the enabled button whose text is that (else whose style name is that); false if none.</summary>
-		public static bool ClickButton(string textOrStyle)
-		{
-			GuiItem button = GuiTopButton(item => item.Text == textOrStyle, null)
-				?? GuiTopButton(item => item.Style == textOrStyle, null);
-			if (button == null)
-				return false;
-			Rect r = button.ScreenRect;
-			Click(new Vector2(r.x + r.width / 2f, r.y + r.height / 2f));
-			return true;
 		}
 
 		/// <summary>Touches for one frame (screen pixels, y up); each call queues one more frame.</summary>
