@@ -142,7 +142,7 @@ namespace Host
 		/// Clicks the enabled button whose text (as printed, else its first line) or, failing that, style name is the
 		/// argument; the click lands at its centre, so whatever is on top there (a modal window) gets it.
 		/// </summary>
-		static string Press(string name)
+		public static string Press(string name)
 		{
 			GuiItem button = Top(item => Shown(item.Text) == name)
 				?? Top(item => FirstLine(item.Text) == name)

@@ -48,7 +48,7 @@ namespace Tests
 
 		static void Press(string button)
 		{
-			Assert.True(FreshRun.ClickButton(button), button + " not drawn");
+			Assert.Null(HostGame.Press(button));
 			Engine.Frame();
 		}
 

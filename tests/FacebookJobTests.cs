@@ -151,7 +151,7 @@ namespace Tests
 			host.Run("press SettingsButton");
 
 			// Frame by frame: the settings window goes, the connecting window comes, then the success window.
-			Assert.True(FreshRun.ClickButton("Log In"));
+			Assert.Null(HostGame.Press("Log In"));
 			var modals = new List<string>();
 			for (int frame = 0; frame < 60; frame++)
 			{
@@ -284,7 +284,7 @@ namespace Tests
 			host.StartFresh(new HostSettings { FacebookUser = "Alice", PrefsFile = Prefs() });
 			host.Run("press LeaderboardButton");
 			// Signed in, the Graph store is out of reach (an empty store): the scores request fails.
-			Assert.True(FreshRun.ClickButton("Log In"));
+			Assert.Null(HostGame.Press("Log In"));
 			for (int frame = 0; frame < 30 && !FB.IsLoggedIn; frame++)
 			{
 				Engine.Run(Engine.FrameTime);

@@ -1,12 +1,9 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using Host;
 using QuaneLio.MahjongBase.Scenes;
-using UnityEngine;
-using UnityStandIn;
 
 namespace Tests
 {
@@ -30,22 +27,6 @@ namespace Tests
 			typeof(GameOverGUI).GetField("OnPlayAgainButtonPressed", Static).SetValue(null, null);
 			typeof(EasterEggManager).GetField("easterEggEnabled", Static).SetValue(null, false);
 			typeof(EasterEggManager).GetField("currentNumberOfTries", Static).SetValue(null, 0);
-		}
-
-		/// <summary>
-		/// Within a frame, as a finger would: clicks the centre of the enabled button drawn last pass whose text (else
-		/// style name) is that; false if none.
-		/// </summary>
-		public static bool ClickButton(string textOrStyle)
-		{
-			GuiItem button = Engine.Gui.LastOrDefault(item => item.Kind == "button" && item.Enabled && item.Text == textOrStyle)
-				?? Engine.Gui.LastOrDefault(item => item.Kind == "button" && item.Enabled && item.Style == textOrStyle);
-			if (button == null)
-			{
-				return false;
-			}
-			Engine.Click(new Vector2(button.ScreenRect.x + button.ScreenRect.width / 2f, button.ScreenRect.y + button.ScreenRect.height / 2f));
-			return true;
 		}
 	}
 

@@ -295,7 +295,7 @@ namespace Tests
 			Assert.True(alpha < 1f && Drawn("ShuffleButton").Alpha != alpha);
 
 			// The camera shakes: a shake tween runs on the gameplay camera for half a second.
-			Assert.True(FreshRun.ClickButton("ShuffleButton"));
+			Assert.Null(HostGame.Press("ShuffleButton"));
 			Engine.Frames(2);
 			Assert.NotNull(GameCamera.GetComponent<iTween>());
 			screen = host.Run("wait 1");
