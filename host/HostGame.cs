@@ -91,7 +91,11 @@ namespace Host
 						seconds = Number(argument);
 						break;
 					case "back":
-						Engine.PressBack();
+						// An interstitial on screen takes the back key, as on the device.
+						if (!AdMobStandIn.Back())
+						{
+							Engine.PressBack();
+						}
 						break;
 					case "pause":
 						// The app is in the background: no frames run until resume.
@@ -270,6 +274,10 @@ namespace Host
 			}
 			text.Append("== ").Append(Engine.LoadedScene).Append("  modal: ").Append(ModalWindowName())
 				.Append("  at ").Append(elapsed.ToString("0.0", CultureInfo.InvariantCulture)).Append("s\n");
+			if (AdMobStandIn.InterstitialOnScreen)
+			{
+				text.Append("interstitial ad on screen (back closes it, adclick clicks it)\n");
+			}
 
 			List<string> buttons = Buttons().Select(item =>
 				"[" + (string.IsNullOrEmpty(item.Text) ? item.Style : Shown(item.Text)) + (item.Enabled ? "" : " (disabled)") + "]").ToList();

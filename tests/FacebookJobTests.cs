@@ -125,9 +125,9 @@ namespace Tests
 			// The results dialog stays 4 s, then the board slides in with its footer.
 			for (int second = 0; second < 7; second++)
 			{
-				screen = host.Run("wait 1");
+				host.Run("wait 1");
 			}
-			return screen;
+			return host.Run("back"); // closes the interstitial shown with the board
 		}
 
 		static bool Match(int a, int b)

@@ -66,9 +66,13 @@ namespace Tests
 					screen = host.Run("press ShuffleButton");
 					continue;
 				}
-				host.Run("press HintButton");
+				bool interstitial = host.Run("press HintButton").Contains("interstitial ad on screen");
 				List<tile> hinted = host.Tiles.Where(t => Board.IsHintTile(t.gameObject)).ToList();
 				Assert.Equal(2, hinted.Count);
+				if (interstitial)
+				{
+					host.Run("back"); // the user closes the interstitial the first hint brings
+				}
 				host.Run("tile " + host.Tiles.IndexOf(hinted[0]));
 				screen = host.Run("tile " + host.Tiles.IndexOf(hinted[1]));
 			}
@@ -250,6 +254,7 @@ namespace Tests
 			Assert.Contains("[PlayAgainButton]", screen);
 			Assert.Contains("\"Game Over\"", screen);
 			Assert.Contains(Engine.Recorded.Skip(recorded), r => r.Kind == "ad" && r.Detail == "ShowInterstitialAd");
+			host.Run("back"); // closes it
 
 			screen = host.Run("press PlayAgainButton");
 			Assert.Equal("GamePlay", Engine.LoadedScene);

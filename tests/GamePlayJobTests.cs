@@ -208,6 +208,7 @@ namespace Tests
 			Assert.Null(Drawn("ProgressBar"));
 
 			host.Run("wait 5");
+			host.Run("back"); // closes the interstitial
 			host.Run("back");
 			host.Run("press 1");
 			float best = Object.FindObjectOfType<MahjongContextBase>().GameManager.CampaignManager.CurrentCampaign.CurrentLevel.BestTime.Value;
@@ -243,6 +244,7 @@ namespace Tests
 				{
 					// The ad manager hears of the hint used and asks for an interstitial.
 					Assert.Contains("ad: ShowInterstitialAd", screen);
+					host.Run("back"); // closes it
 				}
 			}
 			AssertNoException();
@@ -381,9 +383,10 @@ namespace Tests
 			Assert.Equal(0f, Time.timeScale);
 			screen = host.Run("press Yes");
 			Assert.Equal("Campaign", Engine.LoadedScene);
-			Assert.Equal(1f, Time.timeScale);
 			Assert.Contains("flurry: event GameAbandon", screen);
 			Assert.Contains("ad: ShowInterstitialAd", screen);
+			host.Run("back"); // closes it
+			Assert.Equal(1f, Time.timeScale);
 			AssertNoException();
 		}
 	}

@@ -82,7 +82,7 @@ namespace Tests
 			Menu();
 			Run("press Play", "press Easy", "press 1");
 			Assert.Equal("GameClear", Play());
-			Run("wait 8", "back", "press 1");
+			Run("wait 8", "back", "back", "press 1"); // the first back closes the leaderboard's interstitial
 			Assert.Equal("GameClear", Play());
 			Run("wait 8", "back", "press BackButton");
 			Mark();
@@ -190,7 +190,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Interstitial_OnShuffle_IsShownAndDismissed_AndAPhoneGetsNoBanner()
+		public void Interstitial_OnShuffle_StaysUntilClicked_TheClickStartsTheAdFreeHour_AndAPhoneGetsNoBanner()
 		{
 			Menu();
 			Run("press Play", "press Easy", "press 1");
@@ -199,11 +199,25 @@ namespace Tests
 			Context.AdvertisingManager.InterstitialAdManager.DismissScreenInterstitial += (s, e) => shown.Add("dismissed");
 			Mark();
 
-			Run("press ShuffleButton");
-
+			// It covers the screen, the game's time held, until the user clicks it.
+			Assert.Contains("interstitial ad on screen", Run("press ShuffleButton", "wait 2"));
 			Assert.Equal(new[] { "ShowInterstitialAd" }, Since("ad").Where(a => a.Contains("Interstitial")));
+			Assert.Equal(new[] { "shown" }, shown);
+			Assert.Equal(0f, Time.timeScale);
+
+			string screen = Run("adclick");
+			Assert.Contains("ad clicked: interstitial", screen);
+			Assert.DoesNotContain("interstitial ad on screen", screen);
+			Assert.Contains("event AdClicked {AdType=Interstitial, AdNetwork=AdMob}", Since("flurry"));
 			Assert.Equal(new[] { "shown", "dismissed" }, shown);
 			Assert.Equal(1f, Time.timeScale);
+
+			// Past the 4 minutes' reload, an abandon within the hour shows none.
+			Run("back", "press Yes", "wait 250", "press 1");
+			Mark();
+			Run("back", "press Yes");
+			Assert.Equal("Campaign", Engine.LoadedScene);
+			Assert.DoesNotContain(Since("ad"), a => a.StartsWith("ShowInterstitialAd", StringComparison.Ordinal));
 			Assert.DoesNotContain(Engine.Recorded, r => r.Kind == "ad" && r.Detail.StartsWith("LoadBannerAd", StringComparison.Ordinal));
 			AssertNoException();
 		}
@@ -220,7 +234,7 @@ namespace Tests
 
 			// The next interstitial loads 4 minutes after that one (most of them spent on Campaign, where frames are
 			// cheap): spending the three shuffles before then asks in vain.
-			Run("back", "wait 200", "press 2");
+			Run("back", "back", "wait 200", "press 2"); // the first back closes it
 			Mark();
 			Run("press ShuffleButton", "press ShuffleButton", "press ShuffleButton");
 			Assert.DoesNotContain(Since("ad"), a => a.Contains("Interstitial"));

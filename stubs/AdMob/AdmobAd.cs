@@ -119,8 +119,8 @@ public class AdmobAd
 	}
 
 	/// <summary>
-	/// Presents the loaded interstitial on the next frame and dismisses it on the frame after; each loaded
-	/// interstitial shows once.
+	/// Presents the loaded interstitial on the next frame; it stays on screen until the user closes or clicks it.
+	/// Each loaded interstitial shows once.
 	/// </summary>
 	public void ShowInterstitialAd()
 	{
@@ -132,34 +132,44 @@ public class AdmobAd
 		Engine.Record("ad", "ShowInterstitialAd");
 		interstitialLoaded = false;
 		interstitialShown = true;
-		Engine.Defer(() =>
-		{
-			AdmobAdAgent.RaisePresentScreenInterstitial();
-			Engine.Defer(() =>
-			{
-				interstitialShown = false;
-				AdmobAdAgent.RaiseDismissScreenInterstitial();
-			});
-		});
+		Engine.Defer(AdmobAdAgent.RaisePresentScreenInterstitial);
+	}
+
+	internal bool InterstitialShown { get { return interstitialShown; } }
+
+	/// <summary>
+	/// The device's back key closes the interstitial on screen (dismissed on the next frame). Returns false when
+	/// none is shown, so the key goes on to the game.
+	/// </summary>
+	internal bool CloseInterstitial()
+	{
+		if (!interstitialShown) return false;
+		Engine.Record("ad", "Close interstitial");
+		interstitialShown = false;
+		Engine.Defer(AdmobAdAgent.RaiseDismissScreenInterstitial);
+		return true;
 	}
 
 	/// <summary>
-	/// A click on the banner on screen, else on the interstitial on screen: the plugin reports that the user
-	/// left the application. Returns what was clicked ("banner", "interstitial") or null.
+	/// A click on the interstitial on screen, else on the banner on screen: the plugin reports that the user left
+	/// the application; a clicked interstitial is gone (dismissed) when the app comes back. Returns what was clicked
+	/// ("interstitial", "banner") or null.
 	/// </summary>
 	internal string Click()
 	{
+		if (interstitialShown)
+		{
+			Engine.Record("ad", "Click interstitial");
+			AdmobAdAgent.RaiseLeaveApplicationInterstitial();
+			interstitialShown = false;
+			Engine.Defer(AdmobAdAgent.RaiseDismissScreenInterstitial);
+			return "interstitial";
+		}
 		if (bannerShown)
 		{
 			Engine.Record("ad", "Click banner");
 			AdmobAdAgent.RaiseLeaveApplication();
 			return "banner";
-		}
-		if (interstitialShown)
-		{
-			Engine.Record("ad", "Click interstitial");
-			AdmobAdAgent.RaiseLeaveApplicationInterstitial();
-			return "interstitial";
 		}
 		Engine.Record("ad", "Click (no ad shown)");
 		return null;
