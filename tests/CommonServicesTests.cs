@@ -202,6 +202,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void FacebookPermissions_AreReadFromTheStatusAndTheFlagPerKeyReplies()
+		{
+			Assert.Equal(new[] { "basic_info" }, Util.DeserializeJSONPermissions(
+				"{\"data\":[{\"permission\":\"basic_info\",\"status\":\"granted\"},{\"permission\":\"publish_actions\",\"status\":\"declined\"}]}"));
+			Assert.Equal(new[] { "installed", "publish_actions" }, Util.DeserializeJSONPermissions(
+				"{\"data\":[{\"installed\":1,\"basic_info\":0,\"publish_actions\":1}]}"));
+		}
+
+		[Fact]
 		public void FacebookRequest_RetriesAFailureThreeTimes_ThenStaysInError()
 		{
 			Engine.Reset();

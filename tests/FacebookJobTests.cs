@@ -279,6 +279,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LeaderboardScene_OpenedLoggedOut_ShowsThePlaceholderBoardAfterThreeSeconds()
+		{
+			host.StartFresh(new HostSettings { PrefsFile = Prefs() });
+			UnityEngine.Application.LoadLevel("Leaderboard");
+
+			Assert.DoesNotContain("\"Me\"", host.Run("wait 2"));
+			string screen = host.Run("wait 2");
+			Assert.Equal("Leaderboard", Engine.LoadedScene);
+			Assert.Contains("\"?\" \"Me\" \"200\"", screen);
+			NoException();
+		}
+
+		[Fact]
 		public void Leaderboard_WhenTheBoardCannotLoad_FailureWindow_RetryLoadsItOnceScoresArrive()
 		{
 			host.StartFresh(new HostSettings { FacebookUser = "Alice", PrefsFile = Prefs() });

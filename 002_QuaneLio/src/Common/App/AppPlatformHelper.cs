@@ -8,7 +8,9 @@ namespace QuaneLio.Common.App
 #if UNITY_ANDROID
                 return AppPlatform.Android;
 #elif UNITY_IPHONE
-                return AppPlatform.iOS;
+                return AppPlatform.IOS;
+#else
+                return AppPlatform.Unknown;
                 #endif
             }
         }

@@ -19,10 +19,11 @@ namespace QuaneLio.Games.CasualMahjong
         protected override void Awake ()
         {
             base.Awake();
-            // The leaderboard needs a logged in Facebook user, so this scene refuses to start
-            // without one instead of showing an empty board.
+            // The leaderboard needs a logged in Facebook user; without one the placeholder board
+            // is shown instead of an empty one.
             if (!IsLoggedIn) {
-                throw new InvalidOperationException("Cannot show the leaderboard scene without a logged in user.");
+                StartCoroutine(ShowLeaderboardAfterDelay());
+                return;
             }
             
             // Starts the load or the slide-in at Awake, so the board may already be animating when

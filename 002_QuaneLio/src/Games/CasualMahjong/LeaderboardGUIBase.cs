@@ -111,7 +111,7 @@ namespace QuaneLio.Games.CasualMahjong
             base.OnDisable();
 
             // Hiding on disable also reports the invitable players that were shown, once per
-            // disable.
+            // board.
             HideLeaderboard();
             HideInviteFooterView();
         }
@@ -150,9 +150,11 @@ namespace QuaneLio.Games.CasualMahjong
             visibleLeaderboardRect = new Rect(x, currentY, width, height);
             
             var time = 1f;
-            // iTween calls its update and completion callbacks by name, so a helper component
-            // relays the values back here through Delegate.
-            leaderboardAnimationBehaviour = gameObject.AddComponent<LeaderboardAnimationBehaviour>();
+            // iTween calls its update and completion callbacks by name, so a helper component,
+            // added once and kept for later boards, relays the values back here through Delegate.
+            if (leaderboardAnimationBehaviour == null) {
+                leaderboardAnimationBehaviour = gameObject.AddComponent<LeaderboardAnimationBehaviour>();
+            }
             leaderboardAnimationBehaviour.Delegate = this;
             var hash = new Hashtable();
             hash.Add("from", CurrentLeaderboardRect);
@@ -314,9 +316,11 @@ namespace QuaneLio.Games.CasualMahjong
                 leaderboardWindowDrawer = null;
             }
             
-            // Nothing is reported when the board never loaded or had no invitable players.
+            // Nothing is reported when the board never loaded or had no invitable players; a
+            // board is reported once.
             if (invitablePlayersBeingShown != null && invitablePlayersBeingShown.Count > 0) {
                 LeaderboardManager.NotifyInvitablePlayersShown(invitablePlayersBeingShown);
+                invitablePlayersBeingShown = null;
             }
         }
 

@@ -102,8 +102,8 @@ namespace QuaneLio.MahjongBase.Game
 		}
 		
 		/// <summary>
-		/// The penalty is charged only when a shuffle was not required; the needed flag is read
-		/// after the shuffle, so it reflects the new board.
+		/// The penalty is charged only when a shuffle was not required; the board recounts the
+		/// needed flag a frame later, so here it still tells of the board before the shuffle.
 		/// </summary>
 		public void Shuffle()
 		{

@@ -34,8 +34,8 @@ namespace QuaneLio.Common.Advertising.Impl
 		public void StartCheckingLoadingOperation()
         {
             // The checker watches whichever controller is current at start time; a later switch of
-            // controller does not retarget it. Starting again replaces the reference without
-            // stopping the previous checker.
+            // controller does not retarget it. Starting again stops the previous checker first.
+            StopCheckingLoadingOperation();
             loadAdControllerChecker = new LoadAdControllerResponseChecker (adManager, CurrentAdController());
 		}
 
@@ -54,6 +54,7 @@ namespace QuaneLio.Common.Advertising.Impl
         {
             // The ad manager is the checker delegate, so a timeout reaches it as a not-responding
             // notice.
+            StopCheckingShowingOperation();
             showAdControllerChecker = new ShowAdControllerResponseChecker (adManager, CurrentAdController());
 		}
 
@@ -70,6 +71,7 @@ namespace QuaneLio.Common.Advertising.Impl
 		/// </summary>
 		public void StartCheckingDismissingOperation()
         {
+            StopCheckingDismissingOperation();
             dismissAdControllerChecker = new DismissAdControllerResponseChecker (adManager, CurrentAdController());
 		}
 

@@ -217,9 +217,10 @@ namespace QuaneLio.Common.Advertising.Impl
 
         protected override void UnloadAd()
         {
-            // Stops the load timeout first so it cannot fire a retry against a banner that has
-            // already been destroyed.
+            // Stops the load and show timeouts first so neither can fire a retry against a banner
+            // that has already been destroyed.
             ResponseChecker.StopCheckingLoadingOperation();
+            ResponseChecker.StopCheckingShowingOperation();
             HideBanner();
             CurrentBannerAdController.DestroyBanner();
             base.UnloadAd();

@@ -746,6 +746,7 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
         {
             LoggedIn += RequestPermissions;
             LoggedOut += ResetWritePermissionsAskedFlag;
+            LoggedOut += ClearGrantedPermissions;
         }
 
         private void RequestPermissions()
@@ -817,6 +818,11 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
         private void ResetWritePermissionsAskedFlag()
         {
             writePermissionsAsked = false;
+        }
+
+        private void ClearGrantedPermissions()
+        {
+            grantedPermissions = null;
         }
 
         public void UpdatePermissions()
@@ -1011,7 +1017,9 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
         private void HandleUserLoggedInScores(ILoggedInUser user)
         {
             // The coroutine reads scoresPollingTask.Running, so the field must already be assigned
-            // when the enumerator first advances.
+            // when the enumerator first advances. A user loaded again without a logout replaces
+            // the polling task that is already running.
+            StopScoresPollingTask();
             scoresPollingTask = new Task(RequestScores(), true);
         }
 
@@ -1135,8 +1143,8 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
 
         /// <summary>
         /// Makes the player's entry show the local best, since SyncScores has just brought the two
-        /// into line. If the player is not among the entries, the last one is dropped to make room,
-        /// so a full list of 20 stays at 20.
+        /// into line. If the player is not among the entries of a full list, the lowest one is
+        /// dropped to make room, so a full list of 20 stays at 20.
         /// </summary>
         private void UpdateOrAddLocalScore(List<IScore> resultScores)
         {
@@ -1152,9 +1160,10 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
             //a full remote score list makes room for the local one
             if (resultScores.Count >= MaxScoresEntries)
             {
-                // Dropping the last entry before appending keeps the count unchanged when the
+                // Dropping the lowest entry before appending keeps the count unchanged when the
                 // player is missing; with 20 entries the 20th goes and the player becomes the new
                 // 20th, then Sort moves it into place.
+                Sort(resultScores);
                 resultScores.RemoveAt(resultScores.Count - 1);
             }
             

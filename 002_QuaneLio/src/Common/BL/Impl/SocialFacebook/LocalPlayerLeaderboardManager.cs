@@ -16,12 +16,12 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
 		{
 			IList<IPlayer> resultingPlayers = base.SetupPlayers(players);
 
-			// Keeps the top 5; if the local player is not among them, the fifth is swapped out so
-			// the local player is always shown last.
+			// Keeps the top 5; if the local player is not among them, the fifth of a full board is
+			// swapped out so the local player is always shown last.
 			resultingPlayers = System.Linq.Enumerable.Take(resultingPlayers, MaxPlayersCapacity).ToList();
 			if (!resultingPlayers.Contains(LocalPlayer))
 			{
-				if (resultingPlayers.Count > 0)
+				if (resultingPlayers.Count >= MaxPlayersCapacity)
 				{
 					resultingPlayers.RemoveAt(resultingPlayers.Count - 1);
 				}

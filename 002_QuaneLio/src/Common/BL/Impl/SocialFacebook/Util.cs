@@ -125,11 +125,12 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
 
 		public static List<string> DeserializeJSONPermissions(string response)
 		{
-			// Tries the status-based format first; when it throws, it falls back to the flag-based
-			// format, and when that throws too the result is an empty list.
+			// Tries the status-based format first; when it throws or finds nothing, it falls back to
+			// the flag-based format, and when that throws too the result is an empty list.
 			try
 			{
-				return DeserializeJSONPermissionsAPIv2(response);
+				List<string> permissions = DeserializeJSONPermissionsAPIv2(response);
+				return permissions.Count > 0 ? permissions : DeserializeJSONPermissionsAPIv1(response);
 			}
 			catch (System.Exception)
 			{
