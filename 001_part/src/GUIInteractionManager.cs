@@ -12,11 +12,11 @@ public class GUIInteractionManager:MonoBehaviour
 		
 		// A zero-second wait still suspends until the next frame, so the flag stays set for one
 		// frame.
-		StartCoroutine(SetGUIClickedCouroutine());
+		StartCoroutine(SetGUIClickedCoroutine());
 		
 	}
 	
-	IEnumerator SetGUIClickedCouroutine (  ) 
+	IEnumerator SetGUIClickedCoroutine (  ) 
 	{
 		
 		guiClicked = true;

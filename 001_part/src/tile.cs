@@ -201,10 +201,10 @@ public class tile:MonoBehaviour
 			coveredCorners++;
         }
        		
-        var sigth = GetRayCastDistance();
+        var sight = GetRayCastDistance();
         
 	    hit = new RaycastHit();
-        if (Physics.Raycast(topTrans[0].position, topTrans[0].right * -1, out hit, sigth))
+        if (Physics.Raycast(topTrans[0].position, topTrans[0].right * -1, out hit, sight))
         {
             
 			HandleLeftNeighborHit(hit);
@@ -212,7 +212,7 @@ public class tile:MonoBehaviour
             sides++;
         }
         hit = new RaycastHit();
-        if (Physics.Raycast(topTrans[1].position, topTrans[1].right * -1, out hit, sigth))
+        if (Physics.Raycast(topTrans[1].position, topTrans[1].right * -1, out hit, sight))
         {
             
 			HandleLeftNeighborHit(hit);
@@ -224,7 +224,7 @@ public class tile:MonoBehaviour
         if(coveredCorners > 0){ return false; }
         
         hit = new RaycastHit();
-        if (Physics.Raycast(topTrans[2].position, topTrans[2].right, out hit, sigth))
+        if (Physics.Raycast(topTrans[2].position, topTrans[2].right, out hit, sight))
         {
 			
 			HandleNeighborHit(hit);
@@ -232,7 +232,7 @@ public class tile:MonoBehaviour
             corners++;
         }
         hit = new RaycastHit();
-        if (Physics.Raycast(topTrans[3].position, topTrans[3].right, out hit, sigth))
+        if (Physics.Raycast(topTrans[3].position, topTrans[3].right, out hit, sight))
         {
             
 			HandleNeighborHit(hit);
