@@ -164,8 +164,8 @@ public class game:MonoBehaviour
 		int type1;
 		int type2;
 		
-		tile currentSelected =  (selected.GetComponent<tile>());
-		tile currentSelection =  (selection.GetComponent<tile>());
+		tile currentSelected = selected.GetComponent<tile>();
+		tile currentSelection = selection.GetComponent<tile>();
 		
 		type2 = currentSelected.type;
 		type1 = currentSelection.type;
@@ -611,8 +611,7 @@ public class game:MonoBehaviour
 	public virtual bool IsHintTile ( GameObject tile  ) 
 	{
 		
-		var isHintTile = hintTileOne == tile || hintTileTwo == tile;
-		return isHintTile;
+		return hintTileOne == tile || hintTileTwo == tile;
 		
 	}
 	
