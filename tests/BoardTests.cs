@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Board rules of 001_part that the job tests do not reach (deal limits, freedom, flowers and seasons, blocked taps, the last two tiles).</summary>
+	/// <summary>Board rules (game, tile) that the job tests do not reach (deal limits, freedom, flowers and seasons, blocked taps, the last two tiles).</summary>
 	public class BoardTests
 	{
 		// A row of five (ends free, middle three blocked), then three lone tiles.
