@@ -233,7 +233,7 @@ namespace QuaneLio.Common.Advertising.Impl
             get { return base.ShouldLoadAd && ShouldDisplayAds(); }
         }
 
-        protected override bool ShouldTryToReloadAdWhenLastAttepmtWasNotAllowed
+        protected override bool ShouldTryToReloadAdWhenLastAttemptWasNotAllowed
         {
             // When loading is not allowed, for example in a scene without ads, banners stop
             // trying; the next scene load starts them again.

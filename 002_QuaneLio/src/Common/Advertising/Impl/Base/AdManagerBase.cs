@@ -106,7 +106,7 @@ namespace QuaneLio.Common.Advertising.Impl.Base
         private void HandleShouldNotLoadAd()
         {
             AdLoaderLogger("Not allowed to load a new Ad.");
-            if (ShouldTryToReloadAdWhenLastAttepmtWasNotAllowed) {
+            if (ShouldTryToReloadAdWhenLastAttemptWasNotAllowed) {
                 ReloadAd ();
             } else {
                 AdLoaderLogger("Stopped trying to load Ad.");
@@ -192,7 +192,7 @@ namespace QuaneLio.Common.Advertising.Impl.Base
             get { return State == AdState.Unloaded && AdsDisplayManager.ShouldDisplayAds; }
         }
 
-        protected abstract bool ShouldTryToReloadAdWhenLastAttepmtWasNotAllowed { get; }
+        protected abstract bool ShouldTryToReloadAdWhenLastAttemptWasNotAllowed { get; }
         protected abstract double ReloadDelayInMilliseconds { get; }
         #endregion
 

@@ -61,7 +61,7 @@ namespace QuaneLio.Common.Advertising.Impl.Base
         public void Init()
         {
             BannerAdControllerList bannerAdControllerList = MakeAdNetworksBannerAdControllersList();
-            InterstitialAdControllerList interstitialAdControllerList = MakeAdNewtorksInterstitialAdControllersList();
+            InterstitialAdControllerList interstitialAdControllerList = MakeAdNetworksInterstitialAdControllersList();
             AdsDisplayManager = MakeAdsDisplayManager();
             BannerAdManager = MakeBannerAdManager(AdsDisplayManager, bannerAdControllerList);
             InterstitialAdManager = MakeInterstitialAdManager(AdsDisplayManager, interstitialAdControllerList);
@@ -80,7 +80,7 @@ namespace QuaneLio.Common.Advertising.Impl.Base
             return new BannerAdControllerList(bannerAdControllerList);
         }
 
-        private InterstitialAdControllerList MakeAdNewtorksInterstitialAdControllersList()
+        private InterstitialAdControllerList MakeAdNetworksInterstitialAdControllersList()
         {
             IList<IInterstitialAdController> interstitialAdControllerList = new List<IInterstitialAdController>();
             foreach (IAdNetwork adNetwork in adNetworkListProvider.InterstitialPriorityAdNetworks)

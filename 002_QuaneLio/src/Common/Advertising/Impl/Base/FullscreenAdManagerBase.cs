@@ -98,7 +98,7 @@ namespace QuaneLio.Common.Advertising.Impl.Base
 
         #region Abstract methods
 
-        protected override bool ShouldTryToReloadAdWhenLastAttepmtWasNotAllowed
+        protected override bool ShouldTryToReloadAdWhenLastAttemptWasNotAllowed
         {
             // Full-screen ads keep retrying after the reload delay while ads are disabled, so one
             // is ready again once they are enabled.
