@@ -90,9 +90,9 @@ namespace QuaneLio.Common.Advertising.Impl
 		private bool IsBlockingPeriodEnded(DateTime lastAdClickDate, DateTime now)
         {
 			TimeSpan nowMinusLastAdClick = now - lastAdClickDate;
-			double minimumPeriod = nowMinusLastAdClick.TotalMilliseconds;
+			double millisecondsSinceLastAdClick = nowMinusLastAdClick.TotalMilliseconds;
 			// A clock moved backwards gives a negative span, keeping ads blocked.
-			return minimumPeriod >= adsBlockingPeriodInMilliseconds;
+			return millisecondsSinceLastAdClick >= adsBlockingPeriodInMilliseconds;
         }
 
         /// <summary>
