@@ -36,7 +36,7 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
         /// </summary>
         private const string downloadRandomFriendsPathAndQueryStringsFormat =
             "/fql?q=SELECT+uid,+first_name+FROM+user+WHERE+uid+IN+(SELECT+uid2+FROM+friend+WHERE+uid1+=+me())+AND+NOT+(uid+IN+({0}))+ORDER+BY+rand()+LIMIT+{1}";
-        private const string meAndFriendsAPIAndQueryStrings = "/me?fields=id,first_name";
+        private const string meAPIAndQueryStrings = "/me?fields=id,first_name";
         private const string fBLoginReminderShownValueKey = "FB.LoginReminderShown";
         private const string BasicInfoPermission = "basic_info";
         private const string PublicProfilePermission = "public_profile";
@@ -356,15 +356,15 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
         /// </summary>
         public void PersistDownloadedFriends(IList<IUser> friends)
         {
-            var updatedDonwloadedFriendsIDs = new List<string>(DownloadedFriendsIDs);
+            var updatedDownloadedFriendsIDs = new List<string>(DownloadedFriendsIDs);
             foreach (var friend in friends)
             {
-                if (!updatedDonwloadedFriendsIDs.Contains(friend.ID))
+                if (!updatedDownloadedFriendsIDs.Contains(friend.ID))
                 {
-                    updatedDonwloadedFriendsIDs.Add(friend.ID);
+                    updatedDownloadedFriendsIDs.Add(friend.ID);
                 }
             }
-            DownloadedFriendsIDs = updatedDonwloadedFriendsIDs;
+            DownloadedFriendsIDs = updatedDownloadedFriendsIDs;
         }
 
         public bool AreRemoteFriendsAvailable
@@ -438,7 +438,7 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
         private void RequestLoggedInUserProfile()
         {
             loggedInUserProfileRequestor = new FBAutoRetryRequestor(
-                meAndFriendsAPIAndQueryStrings,
+                meAPIAndQueryStrings,
                 HttpMethod.GET,
                 LoggedInUserProfileCallback,
                 null,

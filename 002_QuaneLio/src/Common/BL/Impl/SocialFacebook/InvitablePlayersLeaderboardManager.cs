@@ -17,7 +17,7 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
 	{
 		private IList<IUser> friends;
 		private int emptyEntries;
-		private bool initialDonwloadFriendsRequestSent = false;
+		private bool initialDownloadFriendsRequestSent = false;
 
 		public InvitablePlayersLeaderboardManager(IFacebookManager facebookManager) : base(facebookManager)
 		{
@@ -33,13 +33,13 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
 			emptyEntries = MaxPlayersCapacity - scores.Count;
 			// Friends are requested only once per login; a logout clears the flag, and the scores
 			// cleared while logged out ask for none, so the next login asks again.
-			if (!initialDonwloadFriendsRequestSent && FacebookManager.IsLoggedIn)
+			if (!initialDownloadFriendsRequestSent && FacebookManager.IsLoggedIn)
 			{
 				if (emptyEntries > 0)
 				{
 					FacebookManager.DownloadRandomFriends(emptyEntries);
 				}
-				initialDonwloadFriendsRequestSent = true;
+				initialDownloadFriendsRequestSent = true;
 			}
 			base.HandleScoresUpdated(scores);
 		}
@@ -69,7 +69,7 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
 
 		private void HandleLoggedOut()
 		{
-			initialDonwloadFriendsRequestSent = false;
+			initialDownloadFriendsRequestSent = false;
 		}
 
 		public void NotifyInvitablePlayersShown(IList<IInvitablePlayer> invitablePlayers)

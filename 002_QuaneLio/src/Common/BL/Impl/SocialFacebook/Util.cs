@@ -76,12 +76,12 @@ namespace QuaneLio.Common.BL.Impl.SocialFacebook
 		{
 			Dictionary<string, object> responseObject = Json.Deserialize(response) as Dictionary<string, object>;
 			object dataH;
-			List<object> friends = new List<object>();
+			List<object> scores = new List<object>();
 			if (responseObject.TryGetValue("data", out dataH))
 			{
-				friends = (List<object>)dataH;
+				scores = (List<object>)dataH;
 			}
-			return friends;
+			return scores;
 		}
 
 		public static IList<string> DeserializeJSONAppRequestResult(string response)
