@@ -49,12 +49,10 @@ namespace QuaneLio.Common.Analytics
         /// </summary>
         private Dictionary<string, object> MakeAdClickEventParameters(IAdvertisement ad)
         {
-            var parameters = new Dictionary<string, object>() { 
+            return new Dictionary<string, object>() { 
                 { "AdType", AdvertisementTypeNamer.GetName(ad.Type) },
                 { "AdNetwork", GetAdNetwork(ad).Name } 
             };
-
-            return parameters;
         }
             
         #region Static methods

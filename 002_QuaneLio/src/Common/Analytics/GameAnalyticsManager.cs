@@ -179,11 +179,9 @@ namespace QuaneLio.Common.Analytics
         /// </summary>
         protected Dictionary<string, object> MakeTotalTimeEventParameters(float totalTimeInSeconds)
         {
-            var parametersTotalTime = new Dictionary<string, object>() {
+            return new Dictionary<string, object>() {
                 { GameEventParamTotalTime, MakeTotalTimeEventStringRangeParam(totalTimeInSeconds) }
             };
-
-            return parametersTotalTime;
         }
 
         protected string MakeTotalTimeEventStringRangeParam(double totalTimeInSeconds)

@@ -78,7 +78,7 @@ namespace QuaneLio.Common.Analytics
                 "&z=185";
 
             // The request is started and not awaited; the result is never checked here.
-            var request = new WWW(url); 
+            new WWW(url);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace QuaneLio.Common.Analytics
             }
             else
             {
-                Debug.LogWarning(request.error.ToString());
+                Debug.LogWarning(request.error);
             }
         }
 

@@ -115,8 +115,7 @@ namespace QuaneLio.Common.Localization
         /// </summary>
         public string Format(string fmt, params object[] args)
         {
-            string str = GetLocalizedString(fmt);
-            return string.Format(str, args);
+            return string.Format(GetLocalizedString(fmt), args);
         }
     }
 }
