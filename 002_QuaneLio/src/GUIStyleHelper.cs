@@ -7,7 +7,7 @@ public static class GUIStyleHelper
 	/// Reference resolution that the menu layouts were drawn for.
 	/// </summary>
 	public const float BaseWidth    = 480f;
-	public const float BaseHeigth   = 320f;
+	public const float BaseHeight   = 320f;
 	private static float? _scale;
 	/// <summary>
 	/// Computed from the first width read and then cached. Later screen resizes or orientation

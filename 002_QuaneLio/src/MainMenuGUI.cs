@@ -251,9 +251,9 @@ public class MainMenuGUI : GUIBase
 	{
 		get
 		{
-			if (_btMoreGamgesStyle == null)
-				_btMoreGamgesStyle = GUIStyleHelper.BtMoreGamesStyle(GUISkin, GuiTextureProvider);
-			return _btMoreGamgesStyle;
+			if (_btMoreGamesStyle == null)
+				_btMoreGamesStyle = GUIStyleHelper.BtMoreGamesStyle(GUISkin, GuiTextureProvider);
+			return _btMoreGamesStyle;
 		}
 	}
 
@@ -424,7 +424,7 @@ public class MainMenuGUI : GUIBase
 		float duration = 2f;
 		float delay = 0.0f;
 		float zMagnitude = 90f;
-		StartBackgroundPuchAnimation(duration, delay, zMagnitude);
+		StartBackgroundPunchAnimation(duration, delay, zMagnitude);
 
 		MahjongAdvertisingManager.NotifyEasterEggUsed();
 	}
@@ -886,7 +886,7 @@ public class MainMenuGUI : GUIBase
 	/// A punch rotation ends at the rotation it started from, so repeated triggers do not
 	/// accumulate any turn.
 	/// </summary>
-	private void StartBackgroundPuchAnimation(float duration, float delay, float zMagnitude)
+	private void StartBackgroundPunchAnimation(float duration, float delay, float zMagnitude)
 	{
 		Hashtable ht = new Hashtable();
 		ht.Add("delay", delay);
@@ -904,7 +904,7 @@ public class MainMenuGUI : GUIBase
 		float duration = 2f;
 		float delay = 0.0f;
 		float zMagnitude = 90f;
-		StartBackgroundPuchAnimation(duration, delay, zMagnitude);
+		StartBackgroundPunchAnimation(duration, delay, zMagnitude);
 	}
 
 	private void UpdateBackgroundRect(Rect rect)
@@ -950,7 +950,7 @@ public class MainMenuGUI : GUIBase
 
 	private Texture2D _backgroundTexture;
 	private GUIStyle _mainMenuBackgroundStyle;
-	private GUIStyle _btMoreGamgesStyle;
+	private GUIStyle _btMoreGamesStyle;
 	private GUIStyle _btPlayStyle;
 	private GUIStyle _logInButtonStyle;
 	private GUIStyle _shareButtonStyle;

@@ -128,7 +128,7 @@ namespace QuaneLio.Games.CasualMahjong
                 HandleLeaderboardLoaded(LeaderboardManager.Leaderboard);
             }
             else {
-                LoadLeardboard();
+                LoadLeaderboard();
             }
         }
         
@@ -216,29 +216,29 @@ namespace QuaneLio.Games.CasualMahjong
             }
         }
 
-        protected float BottomButtomY (float btHeight)
+        protected float BottomButtonY (float btHeight)
         {
             // Centres a button vertically at 92.5% of the screen height, e.g. y = 925 - 25 = 900
             // for a 50 px button on a 1000 px screen.
             return Screen.height * 0.925f - btHeight / 2.0f;
         }
         
-        protected float BottomButtomLeftX(float btWidth)
+        protected float BottomButtonLeftX(float btWidth)
         {
             return (Screen.width * 0.25f) - btWidth / 2.0f;
         }
         
-        protected float BottomButtomCenterX(float btWidth)
+        protected float BottomButtonCenterX(float btWidth)
         {
             return (Screen.width * 0.5f) - btWidth / 2.0f;
         }
         
-        protected float BottomButtomRightX(float btWidth)
+        protected float BottomButtonRightX(float btWidth)
         {
             return (Screen.width * 0.75f) - btWidth / 2.0f;
         }
         
-        private void LoadLeardboard ()
+        private void LoadLeaderboard ()
         {
             var modalWindowDrawer = ModalWindowDrawerFactory.LoadingWindow(StringHelper.LoadingLeaderboard);
             ModalWindowManager.Show(modalWindowDrawer);
@@ -260,11 +260,11 @@ namespace QuaneLio.Games.CasualMahjong
                             HandleLeaderboardNotShown();
                         });
                     };
-                    // Retry starts LoadLeardboard again, which shows a new loading window, with no
+                    // Retry starts LoadLeaderboard again, which shows a new loading window, with no
                     // limit on the number of attempts.
                     drawer.RetryButtonPressed += (object sender, EventArgs e) => {
                         ModalWindowManager.Hide(() => {
-                            LoadLeardboard();
+                            LoadLeaderboard();
                         });
                     };
                     ModalWindowManager.Show(modal);

@@ -16,7 +16,7 @@ namespace QuaneLio.MahjongBase.Scenes
     /// </summary>
     public static event PlayAgainButtonAction OnPlayAgainButtonPressed;
     public const float BaseWidth = 480;
-    public const float BaseHeigth = 320;
+    public const float BaseHeight = 320;
     private GUIStyle _dragonGrayLabelStyle;
     private GUIStyle _statusLabelStyle;
     private GUIStyle _playAgainButtonStyle;

@@ -9,7 +9,7 @@ namespace QuaneLio.Common.Rating.Impl
     /// </summary>
     public class RatingAnalytics
     {
-        private const string RatingWindownShown = "RatingPromptShown";
+        private const string RatingWindowShown = "RatingPromptShown";
         private const string RatingAcceptedEvent = "RatingPromptAcceptButtonClicked";
         private const string RatingRemindEvent = "RatingPromptRemindButtonClicked";
         private const string RatingDeclinedEvent = "RatingPromptDeclineButtonClicked";
@@ -53,7 +53,7 @@ namespace QuaneLio.Common.Rating.Impl
 
         private void HandleRatingWindowShown(object sender, EventArgs e)
         {
-            logger.LogRatingEvent(RatingWindownShown);
+            logger.LogRatingEvent(RatingWindowShown);
         }
 
         private void HandleAcceptButtonPressed(object sender, EventArgs e)

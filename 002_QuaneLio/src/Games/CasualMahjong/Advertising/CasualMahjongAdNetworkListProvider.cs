@@ -21,10 +21,10 @@ namespace QuaneLio.Games.CasualMahjong.Advertising
 		
 		public CasualMahjongAdNetworkListProvider()
 		{
-			this.InitAdNetorks();
+			this.InitAdNetworks();
 		}
 		
-		private void InitAdNetorks()
+		private void InitAdNetworks()
 		{			
 			this.adMobAdNetwork = this.MakeAdMobAdNetwork();
 		}
