@@ -52,27 +52,27 @@ public static class GUIStyleHelper
 
 	public static GUIStyle BtPlayStyle(GUISkin guiSkin, GUITextureProvider guiTextureProvider)
 	{
-		var btMoreGamesStyle = new GUIStyle(guiSkin.FindStyle("BtPlayStyle"));
+		var btPlayStyle = new GUIStyle(guiSkin.FindStyle("BtPlayStyle"));
 
 		// Scales the skin's own font size and offset instead of fixed numbers, so changes to the
 		// skin asset carry through.
-		SetStyleFontSize(btMoreGamesStyle.fontSize, btMoreGamesStyle, guiTextureProvider);
-		SetStyleContentOffset(btMoreGamesStyle.contentOffset, btMoreGamesStyle, guiTextureProvider);
+		SetStyleFontSize(btPlayStyle.fontSize, btPlayStyle, guiTextureProvider);
+		SetStyleContentOffset(btPlayStyle.contentOffset, btPlayStyle, guiTextureProvider);
 
 		var normalBackground = guiTextureProvider.BtPlay();
 		var activeBackground = guiTextureProvider.BtPlay(true);
 
-		SetStyleNormalBackground(btMoreGamesStyle, normalBackground);
-		SetStyleActiveBackground(btMoreGamesStyle, activeBackground);
+		SetStyleNormalBackground(btPlayStyle, normalBackground);
+		SetStyleActiveBackground(btPlayStyle, activeBackground);
 
 		// The overflow is scaled so the drawn background grows together with the scaled texture.
-		btMoreGamesStyle.overflow = new RectOffset(
-			btMoreGamesStyle.overflow.left * guiTextureProvider.BaseScaleFactor,
-			btMoreGamesStyle.overflow.right * guiTextureProvider.BaseScaleFactor,
-			btMoreGamesStyle.overflow.top * guiTextureProvider.BaseScaleFactor,
-			btMoreGamesStyle.overflow.bottom * guiTextureProvider.BaseScaleFactor);
+		btPlayStyle.overflow = new RectOffset(
+			btPlayStyle.overflow.left * guiTextureProvider.BaseScaleFactor,
+			btPlayStyle.overflow.right * guiTextureProvider.BaseScaleFactor,
+			btPlayStyle.overflow.top * guiTextureProvider.BaseScaleFactor,
+			btPlayStyle.overflow.bottom * guiTextureProvider.BaseScaleFactor);
 
-		return btMoreGamesStyle;
+		return btPlayStyle;
 	}
 
 	public static GUIStyle BtFacebookStyle(GUISkin guiSkin, GUITextureProvider guiTextureProvider)

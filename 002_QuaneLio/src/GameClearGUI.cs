@@ -39,8 +39,8 @@ public class GameClearGUI : LeaderboardGUIBase
 	private bool shouldShowLoginFooterView;
 
 	// Other GUI Elements
-	private float shuffleAlpha = 1.5f;
-	private bool shuffleFading = true;
+	private float nextButtonAlpha = 1.5f;
+	private bool nextButtonFading = true;
 	private bool shouldShowNextButton;
 	private GUISizer.GUIParams next = new GUISizer.GUIParams(GUISizer.PositionDef.BOTTOM_RIGHT, GUISizer.SizeDef.SMALL);
 
@@ -176,7 +176,7 @@ public class GameClearGUI : LeaderboardGUIBase
 		}
 	}
 
-	private void HandleLoginButtonPressed(object s1, EventArgs e1)
+	private void HandleLoginButtonPressed(object sender, EventArgs e)
 	{
 		LoginOnFacebook();
 	}
@@ -276,18 +276,18 @@ public class GameClearGUI : LeaderboardGUIBase
 	/// </summary>
 	private void DrawFlashingNextButton()
 	{
-		if (shuffleAlpha <= 0.1f) {
-			shuffleFading = false;
-		} else if (shuffleAlpha >= 1.4f) {
-			shuffleFading = true;
+		if (nextButtonAlpha <= 0.1f) {
+			nextButtonFading = false;
+		} else if (nextButtonAlpha >= 1.4f) {
+			nextButtonFading = true;
 		}
-		if (shuffleFading) {
-			shuffleAlpha = Mathf.Lerp(shuffleAlpha, 0f, Time.deltaTime);
+		if (nextButtonFading) {
+			nextButtonAlpha = Mathf.Lerp(nextButtonAlpha, 0f, Time.deltaTime);
 		} else  {
-			shuffleAlpha = Mathf.Lerp(shuffleAlpha, 1.5f, Time.deltaTime);
+			nextButtonAlpha = Mathf.Lerp(nextButtonAlpha, 1.5f, Time.deltaTime);
 		}
 		Color newColor = GUI.color;
-		newColor.a = shuffleAlpha;
+		newColor.a = nextButtonAlpha;
 		GUI.color = newColor;
 		DrawNextButton();
 		// Put alpha back to 1 so later IMGUI draws are not faded.

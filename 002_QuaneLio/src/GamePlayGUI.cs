@@ -289,13 +289,13 @@ public class GamePlayGUI : GUIBase
 	/// </summary>
 	private void UpdateGamePlayGUIPositions()
 	{
-		float spaceBetweenButtonsAlongX = 2.5f;
+		float spaceBetweenButtonsAlongY = 2.5f;
 		undo = new GUISizer.GUIParams (placeholder.x, placeholder.y, placeholder.width, placeholder.height, string.Empty);
-		hint = new GUISizer.GUIParams(placeholder.x, undo.y - undo.height - spaceBetweenButtonsAlongX, placeholder.width, placeholder.height, string.Empty);
-		back = new GUISizer.GUIParams(placeholder.x, hint.y - hint.height - spaceBetweenButtonsAlongX, placeholder.width, placeholder.height, string.Empty);
+		hint = new GUISizer.GUIParams(placeholder.x, undo.y - undo.height - spaceBetweenButtonsAlongY, placeholder.width, placeholder.height, string.Empty);
+		back = new GUISizer.GUIParams(placeholder.x, hint.y - hint.height - spaceBetweenButtonsAlongY, placeholder.width, placeholder.height, string.Empty);
 		currentTime = new GUISizer.GUIParams(placeholder.x, back.y - back.height * 0.85f, placeholder.width, placeholder.height, string.Empty);
-		shuffle = new GUISizer.GUIParams(placeholder.x, undo.y + undo.height + spaceBetweenButtonsAlongX, placeholder.width, placeholder.height, string.Empty);
-		possibleMatches = new GUISizer.GUIParams(placeholder.x, shuffle.y + shuffle.height + spaceBetweenButtonsAlongX, placeholder.width, placeholder.height, string.Empty);
+		shuffle = new GUISizer.GUIParams(placeholder.x, undo.y + undo.height + spaceBetweenButtonsAlongY, placeholder.width, placeholder.height, string.Empty);
+		possibleMatches = new GUISizer.GUIParams(placeholder.x, shuffle.y + shuffle.height + spaceBetweenButtonsAlongY, placeholder.width, placeholder.height, string.Empty);
 		score = new GUISizer.GUIParams(placeholder.x, possibleMatches.y + possibleMatches.height * 0.825f, placeholder.width, placeholder.height, string.Empty);
 	}
 	

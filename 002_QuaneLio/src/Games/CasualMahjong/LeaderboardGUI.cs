@@ -63,12 +63,12 @@ namespace QuaneLio.Games.CasualMahjong
             // Builds five placeholder entries with the local player in the middle, scored 200; the
             // list is sized by MaxPlayersCapacity, which is also 5.
             var me = StringHelper.Me;
-            int level = 200;
+            int score = 200;
             var leaderboardEntries =
                 new List<LeaderboadEntry>(MaxPlayersCapacity);
             leaderboardEntries.Add(new LeaderboadEntry(new FakePlayer(),MaxScoresEntries,me));
             leaderboardEntries.Add(new LeaderboadEntry(new FakePlayer(),MaxScoresEntries,me));
-            leaderboardEntries.Add(new LeaderboadEntry(new FakePlayer{IsLocal = true,Score = level},MaxScoresEntries,me));
+            leaderboardEntries.Add(new LeaderboadEntry(new FakePlayer{IsLocal = true,Score = score},MaxScoresEntries,me));
             leaderboardEntries.Add(new LeaderboadEntry(new FakePlayer(),MaxScoresEntries,me));
             leaderboardEntries.Add(new LeaderboadEntry(new FakePlayer(),MaxScoresEntries,me));
 

@@ -11,8 +11,8 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows
     /// </summary>
     public class CongratulationsWithButtonModalWindowDrawer : CongratulationsModalWindowDrawer
     {
-        private float shuffleAlpha;
-        private bool shuffleFading;
+        private float nextButtonAlpha;
+        private bool nextButtonFading;
 
         private readonly GUIStyle buttonStyle;
 
@@ -40,26 +40,26 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows
             // The 0.1 and 1.4 thresholds set the direction of the pulse. Lerping toward 0 and
             // toward 1.5 by Time.deltaTime slows as it nears each target, so the value turns
             // around before reaching either end. Alpha starts at 0, so the first frames fade in.
-            if (shuffleAlpha <= 0.1f)
+            if (nextButtonAlpha <= 0.1f)
             {
-                shuffleFading = false;
+                nextButtonFading = false;
             }
-            else if (shuffleAlpha >= 1.4f)
+            else if (nextButtonAlpha >= 1.4f)
             {
-                shuffleFading = true;
+                nextButtonFading = true;
             }
 
-            if (shuffleFading)
+            if (nextButtonFading)
             {
-                shuffleAlpha = Mathf.Lerp(shuffleAlpha, 0f, Time.deltaTime);
+                nextButtonAlpha = Mathf.Lerp(nextButtonAlpha, 0f, Time.deltaTime);
             }
             else
             {
-                shuffleAlpha = Mathf.Lerp(shuffleAlpha, 1.5f, Time.deltaTime);
+                nextButtonAlpha = Mathf.Lerp(nextButtonAlpha, 1.5f, Time.deltaTime);
             }
 
             var originalColor = GUI.color;
-            originalColor.a = shuffleAlpha;
+            originalColor.a = nextButtonAlpha;
             GUI.color = originalColor;
 
             DrawButton();
