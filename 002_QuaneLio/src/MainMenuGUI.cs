@@ -447,8 +447,7 @@ public class MainMenuGUI : GUIBase
 		DrawSettingsButton();
 		DrawLeaderboardButton();
 
-		bool showLoginButton = shouldDrawLoginButton;
-		if (showLoginButton)
+		if (shouldDrawLoginButton)
 		{
 			DrawLogInButton();
 		}

@@ -148,8 +148,7 @@ namespace QuaneLio.Games.CasualMahjong.Context
 		{
 			// Banners auto-load only in scene 3 (zero-based), and only on screens whose settings
 			// allow banners.
-			bool showAds = this.DisplaySettings.ShouldDisplayBannerAds;
-			if(showAds)
+			if(this.DisplaySettings.ShouldDisplayBannerAds)
 			{
 				this.AdvertisingManager.BannerAdManager.AutoLoadBannerAdsInScenes = new int[]
 				{
