@@ -76,9 +76,9 @@ namespace QuaneLio.MahjongBase.BoardLayout
         {
             // Each layer holds 680 cells (20 rows of 34). For example, index 715 gives layer -1,
             // row 1, column 1, which is position (0.5, -0.5, -1).
-            int tileZ = -Mathf.FloorToInt(layoutCharPosition / 680);
-            int tileRow = Mathf.FloorToInt(layoutCharPosition - 680 * -tileZ) / 34;
-            int tileColumn = Mathf.FloorToInt(layoutCharPosition - 680 * -tileZ - 34 * tileRow);
+            int tileZ = -Mathf.FloorToInt(layoutCharPosition / LayFileFormat.NumberOfCharsPerFloor);
+            int tileRow = Mathf.FloorToInt(layoutCharPosition - LayFileFormat.NumberOfCharsPerFloor * -tileZ) / LayFileFormat.NumberOfCharsPerLine;
+            int tileColumn = Mathf.FloorToInt(layoutCharPosition - LayFileFormat.NumberOfCharsPerFloor * -tileZ - LayFileFormat.NumberOfCharsPerLine * tileRow);
             float tileSizeInXYPlane = 0.5f;
             var tilePosition = new Vector3(tileColumn * tileSizeInXYPlane,
                                             -tileRow * tileSizeInXYPlane,

@@ -18,7 +18,7 @@ namespace QuaneLio.MahjongBase.BoardLayout
         {
             // Only the third line holds the cells, and a file with fewer than three lines throws
             // IndexOutOfRangeException.
-            return layoutText.Split('\n')[2];
+            return layoutText.Split('\n')[LayFileFormat.NumberOfHeaderLines];
         }
     }
 }

@@ -101,7 +101,7 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows.Factory
 
 		public FacebookLoginSuccessWindowDrawer FacebookLoginSuccess()
 		{
-			ModalWindowDrawerBaseStyle baseStyle = this.MakeModalWindowDrawerBaseStyle(320f, 300f);
+			ModalWindowDrawerBaseStyle baseStyle = this.MakeModalWindowDrawerBaseStyle(fbLoginSuccessFailedWidth, fbLoginSuccessFailedHeight);
 			GUIStyle titleTextStyle = this.MakeModalTitleStyle();
 			GUIStyle messageTextStyle = this.MakeModalTextStyle();
 			GUIStyle buttonTextStyle = this.MakeModalTextButtonStyle();
@@ -110,7 +110,7 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows.Factory
 
 		public FacebookLoginFailureWindowDrawer FacebookLoginFailure()
 		{
-			ModalWindowDrawerBaseStyle baseStyle = this.MakeModalWindowDrawerBaseStyle(320f, 300f);
+			ModalWindowDrawerBaseStyle baseStyle = this.MakeModalWindowDrawerBaseStyle(fbLoginSuccessFailedWidth, fbLoginSuccessFailedHeight);
 			GUIStyle titleTextStyle = this.MakeModalTitleStyle();
 			GUIStyle messageTextStyle = this.MakeModalTextStyle();
 			GUIStyle buttonTextStyle = this.MakeModalTextButtonStyle();
