@@ -39,7 +39,7 @@ namespace QuaneLio.MahjongBase.Game
 		public static event HintRequestedAction OnHintRequested;
 		public static event HintUsedAction OnHintUsed;
 		public static event UndoAction OnUndo;
-		public static event UndoAction OnShuffle;
+		public static event ShuffleAction OnShuffle;
 		public static event GameStartAction OnGameStart;
 		public static event GameClearAction OnGameClear;
 		public static event GameOverAction OnGameOver;

@@ -128,7 +128,7 @@ namespace QuaneLio.MahjongBase.Scenes
 			{
 				UpdateGameOverGUITexts();
 				InitGameOverWindow();
-				SetInitialzied();
+				SetInitialized();
 			}
 
 			DrawGameOverWindow ();
@@ -139,7 +139,7 @@ namespace QuaneLio.MahjongBase.Scenes
       gameOver = LocaleHelper.GetText("GameOver");
 		}
 		
-		private void SetInitialzied()
+		private void SetInitialized()
 		{
 			initialized = true;
 		}

@@ -95,11 +95,11 @@ namespace QuaneLio.MahjongBase.Windows
             var middle = LeaderboardRect.height / 2f;
 
             // Totale entrate.
-            var totalEntries = this.entryHeight * entries.Count + yOffset * (entries.Count - 1);
+            var totalEntriesHeight = this.entryHeight * entries.Count + yOffset * (entries.Count - 1);
             // startY is the top of the first row, despite the name. middle minus half the stack
             // would already centre it; the extra half row pushes the whole list down by half an
             // entry.
-            startY = middle - totalEntries / 2f + this.entryHeight / 2f;
+            startY = middle - totalEntriesHeight / 2f + this.entryHeight / 2f;
 
             // Offset to search a better y center.
             verticalCenteringOffset = this.entryHeight * 0.1f;

@@ -108,12 +108,11 @@ namespace QuaneLio.MahjongBase.Unlocker.Impl
         /// </summary>
         void HandleAppEnteredForeground(bool launched = false)
         {
-            var scheduledUnlockMilliseconds = ReadFromDisk(PlayerPrefsKeyLevelUnlockScheduledDate);
+            var scheduledUnlockTicks = ReadFromDisk(PlayerPrefsKeyLevelUnlockScheduledDate);
 
-            // The stored value holds DateTime ticks despite the variable name, and is compared
-            // against local time.
-            if (scheduledUnlockMilliseconds != null
-                && DateTime.Now >= new DateTime(scheduledUnlockMilliseconds.Value)
+            // The stored value holds DateTime ticks and is compared against local time.
+            if (scheduledUnlockTicks != null
+                && DateTime.Now >= new DateTime(scheduledUnlockTicks.Value)
                 && unlockManager.CanUnlockNextLevel())
             {
                 NotifyLevelUnlocked(unlockManager.UnlockNextLevel());
@@ -182,19 +181,18 @@ namespace QuaneLio.MahjongBase.Unlocker.Impl
 
         IList<LocalNotificationMetadata> MakeNotificationsMetadata(TimeSpan timeSpanFromNow)
         {
-            // The name says day, but the interval is five days. Reminders therefore fall at the
-            // unlock time and then every five days, eight in all, with the last at 35 days after
-            // the unlock.
-            var day = LevelUnlockTimeSpanRepeatInterval.Ticks;
+            // Reminders fall at the unlock time and then every five days, eight in all, with the
+            // last at 35 days after the unlock.
+            var repeatIntervalTicks = LevelUnlockTimeSpanRepeatInterval.Ticks;
             return new List<LocalNotificationMetadata>() {
                 new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow),
-                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (1 * day))),
-                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (2 * day))),
-                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (3 * day))),
-                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (4 * day))),
-                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (5 * day))),
-                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (6 * day))),
-                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (7 * day)))
+                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (1 * repeatIntervalTicks))),
+                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (2 * repeatIntervalTicks))),
+                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (3 * repeatIntervalTicks))),
+                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (4 * repeatIntervalTicks))),
+                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (5 * repeatIntervalTicks))),
+                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (6 * repeatIntervalTicks))),
+                new LocalNotificationMetadata (notificationTitle, notificationMessage, timeSpanFromNow.Add (TimeSpan.FromTicks (7 * repeatIntervalTicks)))
             };
         }
 

@@ -77,9 +77,9 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows
 
             float x = Width * ScaleFactor * 0.5f - buttonWidth * 0.5f;
             float y = Height * ScaleFactor * YButtonFactor - buttonHeight * 0.5f;
-            var btnShuffleRect = new Rect(x, y, buttonWidth, buttonHeight);
+            var btNextRect = new Rect(x, y, buttonWidth, buttonHeight);
 
-            if (GUIHelper.Button(btnShuffleRect, string.Empty, buttonStyle))
+            if (GUIHelper.Button(btNextRect, string.Empty, buttonStyle))
             {
                 // Clicks do nothing until ButtonAction is assigned.
                 if (ButtonAction != null)

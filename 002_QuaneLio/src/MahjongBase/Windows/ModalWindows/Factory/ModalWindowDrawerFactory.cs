@@ -92,11 +92,11 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows.Factory
 			float width = 320f;
 			float height = 300f;
 			ModalWindowDrawerBaseStyle baseStyle = this.MakeModalWindowDrawerBaseStyle(width, height);
-			string text = this.stringHelper.LogInWithFacebookToSocialize;
-			string text2 = this.stringHelper.LogIn;
+			string message = this.stringHelper.LogInWithFacebookToSocialize;
+			string btFacebookTitle = this.stringHelper.LogIn;
 			GUIStyle messageTextStyle = this.MakeModalTextStyle();
 			GUIStyle buttonStyle = GUIStyleHelper.BtFacebookStyle(this.gameGUISkin, this.guiTextureProvider);
-			return new FacebookLoginReminderWindowDrawer(baseStyle, text, messageTextStyle, text2, buttonStyle, this.guiHelper);
+			return new FacebookLoginReminderWindowDrawer(baseStyle, message, messageTextStyle, btFacebookTitle, buttonStyle, this.guiHelper);
 		}
 
 		public FacebookLoginSuccessWindowDrawer FacebookLoginSuccess()
