@@ -68,8 +68,7 @@ namespace QuaneLio.MahjongBase.BoardLayout
         private static PlaceholderTile MakeTile(int layoutCharPosition)
         {
             Vector3 tilePosition = GetTilePosition(layoutCharPosition);
-            var tile = new PlaceholderTile(tilePosition);
-            return tile;
+            return new PlaceholderTile(tilePosition);
         }
 
         private static Vector3 GetTilePosition(int layoutCharPosition)
@@ -80,10 +79,9 @@ namespace QuaneLio.MahjongBase.BoardLayout
             int tileRow = Mathf.FloorToInt(layoutCharPosition - LayFileFormat.NumberOfCharsPerFloor * -tileZ) / LayFileFormat.NumberOfCharsPerLine;
             int tileColumn = Mathf.FloorToInt(layoutCharPosition - LayFileFormat.NumberOfCharsPerFloor * -tileZ - LayFileFormat.NumberOfCharsPerLine * tileRow);
             float tileSizeInXYPlane = 0.5f;
-            var tilePosition = new Vector3(tileColumn * tileSizeInXYPlane,
-                                            -tileRow * tileSizeInXYPlane,
-                                            tileZ);
-            return tilePosition;
+            return new Vector3(tileColumn * tileSizeInXYPlane,
+                               -tileRow * tileSizeInXYPlane,
+                               tileZ);
         }
 
         private static bool ValidateTiles(ICollection<PlaceholderTile> layoutTiles)

@@ -117,9 +117,7 @@ namespace QuaneLio.MahjongBase.Dragons
     /// </summary>
     public int GetAvailableGoldDragons(Campaign campaign)
     {
-      var gold = GetCampaignLevels(campaign).Count * 3;
-
-      return gold;
+      return GetCampaignLevels(campaign).Count * 3;
     }
 
     private IList<Level> GetCampaignLevels(Campaign campaign)

@@ -112,9 +112,7 @@ namespace QuaneLio.MahjongBase.Gameplay
             {
                 scale = 2.62f;
             }
-            float minOrthographicSize = Tileset.SizeInWorldUnits.y * scale;
-
-            return minOrthographicSize;
+            return Tileset.SizeInWorldUnits.y * scale;
         }
 
         private Layout LoadLayout()
@@ -142,8 +140,7 @@ namespace QuaneLio.MahjongBase.Gameplay
 
         private string MakeLayoutFileNotFoundExceptionMessage(string layout)
         {
-            var message = string.Format("Layout file '{0}' not found!", layout);
-            return message;
+            return string.Format("Layout file '{0}' not found!", layout);
         }
 
         private string GetLayoutFilename()
@@ -179,7 +176,7 @@ namespace QuaneLio.MahjongBase.Gameplay
         {
             // Each higher layer shifts by the perspective offset in x and y. Depth increases with
             // the layer and with the row, so the sort order stays consistent.
-            var position = new Vector3
+            return new Vector3
             {
                 x = tile.Position.x * tileset.SizeInWorldUnits.x + 
                 tile.Position.z * tileset.PerspectiveSizeInWorldUnits.x,
@@ -188,7 +185,6 @@ namespace QuaneLio.MahjongBase.Gameplay
                 z = tile.Position.z * tileset.SizeInWorldUnits.z +
                 tile.Position.y * tileset.DeltaZPerLineInWorldUnits
             };
-            return position;
         }
 
         private void SetupGamePlayCamera(GameplayMetadata gameplayMetadata)
@@ -206,11 +202,10 @@ namespace QuaneLio.MahjongBase.Gameplay
 
         private GameplayMetadata MakeSceneData()
         {
-            var gameplayMetadata = new GameplayMetadata
+            return new GameplayMetadata
             {
                 TilesetSizeInWorldUnits = Tileset.SizeInWorldUnits,
             };
-            return gameplayMetadata;
         }
 
         private GameplayMetadata MakeSceneData(Vector3[] tilesPositions)

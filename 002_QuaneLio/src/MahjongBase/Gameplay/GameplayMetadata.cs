@@ -50,12 +50,11 @@ namespace QuaneLio.MahjongBase.Gameplay
         {
             get
             {
-                var tileSetCenterPosition = new Vector2
+                return new Vector2
                 {
                     x = (BottomRightTilePositionInWorldUnits.x + TopLeftTilePositionInWorldUnits.x) / 2,
                     y = (BottomRightTilePositionInWorldUnits.y + TopLeftTilePositionInWorldUnits.y) / 2
                 };
-                return tileSetCenterPosition;
             }
         }
 

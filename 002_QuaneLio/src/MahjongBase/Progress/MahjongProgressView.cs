@@ -91,13 +91,12 @@ namespace QuaneLio.MahjongBase.Progress
 
         private Rect MakeContentRect(Rect frame, Rect contentPadding)
         {
-            var content = new Rect(
+            return new Rect(
                 frame.x + contentPadding.x,
                 frame.y + contentPadding.y,
                 frame.width - contentPadding.width,
                 frame.height - contentPadding.height
                 );
-            return content;
         }
             
         private void DrawBackgroundContent(Rect contentRect)

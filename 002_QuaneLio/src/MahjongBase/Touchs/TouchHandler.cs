@@ -189,8 +189,7 @@ namespace QuaneLio.MahjongBase.Touchs
 			get
 			{
 				float pixelWorldSize = (GameCamera.orthographicSize * 2) / GameCamera.pixelHeight;
-				float result = pixelWorldSize * (SelectionRadiusInPixels * gameScaleFactor);
-				return result;
+				return pixelWorldSize * (SelectionRadiusInPixels * gameScaleFactor);
 			}
 		}
 

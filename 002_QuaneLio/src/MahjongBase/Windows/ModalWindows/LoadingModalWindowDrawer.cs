@@ -50,8 +50,7 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows
                 // turn per second.
                 hashtable.Add("time", 1);
                 hashtable.Add("looptype", iTween.LoopType.loop);
-                Hashtable args = hashtable;
-                iTween.ValueTo(loadingModalWindowBehaviour.gameObject, args);
+                iTween.ValueTo(loadingModalWindowBehaviour.gameObject, hashtable);
             }
             var width = Width * ScaleFactor - 2f * Padding * ScaleFactor;
             var height = 0.4f * Height * ScaleFactor;
@@ -59,8 +58,8 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows
             var y = Height * ScaleFactor * 0.2f - height * 0.5f;
             Rect position = new Rect(x, y, width, height);
             GUI.Label(position, this.message, this.messageTextStyle);
-            width = (float)this.image.width;
-            height = (float)this.image.height;
+            width = this.image.width;
+            height = this.image.height;
             x = Width * ScaleFactor * 0.5f - width * 0.5f;
             y = Height * ScaleFactor * 0.55f - height * 0.5f;
             position = new Rect(x, y, width, height);

@@ -79,7 +79,7 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows.Factory
 			float width = 320f;
 			float height = 300f;
 			ModalWindowDrawerBaseStyle baseStyle = this.MakeModalWindowDrawerBaseStyle(width, height);
-			Texture2D image = this.guiTextureProvider.Spinner(null);
+			Texture2D image = this.guiTextureProvider.Spinner();
 			GUIStyle messageTextStyle = this.MakeModalTextStyle();
 			return new LoadingModalWindowDrawer(baseStyle, message, image, messageTextStyle, this.guiHelper);
 		}
@@ -167,8 +167,7 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows.Factory
 			textStyle.wordWrap = false;
 			// The drawer gets a new LevelResult holding the same six values, so it does not keep
 			// the caller's instance.
-			LevelResult levelResult2 = this.MakeLevelResult(levelResult);
-			return CongratulationsModalWindowDrawerFactory.Make(baseStyle, levelResult2, this.stringHelper, textStyle, this.guiHelper, dragonTexture, grayDragonTexture);
+			return CongratulationsModalWindowDrawerFactory.Make(baseStyle, this.MakeLevelResult(levelResult), this.stringHelper, textStyle, this.guiHelper, dragonTexture, grayDragonTexture);
 		}
 
 		/// <summary>
@@ -184,8 +183,7 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows.Factory
 			GUIStyle textStyle = this.MakeModalTextStyle();
 			textStyle.fontSize = (int)(20f * this.guiTextureProvider.BaseScaleFactor);
 			textStyle.wordWrap = false;
-			LevelResult levelResult2 = this.MakeLevelResult(levelResult);
-			return CongratulationsModalWindowDrawerFactory.Make(baseStyle, levelResult2, this.stringHelper, textStyle, buttonStyle, this.guiHelper, dragonTexture, grayDragonTexture);
+			return CongratulationsModalWindowDrawerFactory.Make(baseStyle, this.MakeLevelResult(levelResult), this.stringHelper, textStyle, buttonStyle, this.guiHelper, dragonTexture, grayDragonTexture);
 		}
 
 		private LevelResult MakeLevelResult(LevelResult levelResult)
@@ -236,8 +234,7 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows.Factory
 
 		private GUIStyle MakeModalTitleStyle()
 		{
-			GUIStyle result = GUIStyleHelper.ModalTitleStyle(this.gameGUISkin, this.guiTextureProvider);
-			return result;
+			return GUIStyleHelper.ModalTitleStyle(this.gameGUISkin, this.guiTextureProvider);
 		}
 
 		/// <summary>
@@ -245,20 +242,17 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows.Factory
 		/// </summary>
 		private GUIStyle MakeModalSectionStyle()
 		{
-			GUIStyle result = GUIStyleHelper.ModalSectionStyle(this.gameGUISkin, this.guiTextureProvider);
-			return result;
+			return GUIStyleHelper.ModalSectionStyle(this.gameGUISkin, this.guiTextureProvider);
 		}
 
 		private GUIStyle MakeModalTextStyle()
 		{
-			GUIStyle result = GUIStyleHelper.ModalTextStyle(this.gameGUISkin, this.guiTextureProvider);
-			return result;
+			return GUIStyleHelper.ModalTextStyle(this.gameGUISkin, this.guiTextureProvider);
 		}
 
 		private GUIStyle MakeModalTextButtonStyle()
 		{
-			GUIStyle result = GUIStyleHelper.ModalTextButtonStyle(this.gameGUISkin, this.guiTextureProvider);
-			return result;
+			return GUIStyleHelper.ModalTextButtonStyle(this.gameGUISkin, this.guiTextureProvider);
 		}
 	}
 }
