@@ -74,7 +74,7 @@ namespace QuaneLio.MahjongBase.Gameplay
             // of the board.
             finalPosition.z = GamplayCamera.transform.position.z;
 
-            if(ShouldAnimateCameraPositining())
+            if(ShouldAnimateCameraPositioning())
             {
                 AnimateCameraPosition(GamplayCamera.transform.position, finalPosition);
             }
@@ -84,7 +84,7 @@ namespace QuaneLio.MahjongBase.Gameplay
             }
         }
 
-        private bool ShouldAnimateCameraPositining()
+        private bool ShouldAnimateCameraPositioning()
         {
             return cameraPositionChanged;
         }

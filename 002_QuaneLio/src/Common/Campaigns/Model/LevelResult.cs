@@ -6,13 +6,13 @@ namespace QuaneLio.Common.Campaigns.Model
     /// </summary>
     public class LevelResult
     {
-        public LevelResult(float time, float bestTime, int score, int bestScore, int totalStore, int stars)
+        public LevelResult(float time, float bestTime, int score, int bestScore, int totalScore, int stars)
         {
             Time = (int)time;
             BestTime = (int)bestTime;
             Score = score;
             BestScore = bestScore;
-            TotalStore = totalStore;
+            TotalScore = totalScore;
             Stars = stars;
         }
 
@@ -27,7 +27,7 @@ namespace QuaneLio.Common.Campaigns.Model
         /// <summary>
         /// The player's total score (the name is spelled this way by its callers).
         /// </summary>
-        public int TotalStore { get; private set; }
+        public int TotalScore { get; private set; }
 
         public int Stars { get; private set; }
     }

@@ -367,14 +367,14 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows
     public static class CongratulationsModalWindowDrawerFactory
     {
         /// <summary>
-        /// The total argument is taken from result.TotalStore, and the number of gold icons from
+        /// The total argument is taken from result.TotalScore, and the number of gold icons from
         /// result.Stars.
         /// </summary>
         public static CongratulationsModalWindowDrawer Make(ModalWindowDrawerBaseStyle baseStyle, LevelResult result, StringHelper stringHelper, GUIStyle textStyle, GUIHelper guiHelper,
             Texture2D goldDragon, Texture2D grayDragon)
         {
             return new CongratulationsModalWindowDrawer(baseStyle, stringHelper, result.Time, result.BestTime, result.Score, result.BestScore, 
-                                                        result.TotalStore, result.Stars, goldDragon, grayDragon, textStyle, guiHelper);
+                                                        result.TotalScore, result.Stars, goldDragon, grayDragon, textStyle, guiHelper);
         }
 
         public static CongratulationsWithButtonModalWindowDrawer Make(ModalWindowDrawerBaseStyle baseStyle, LevelResult result, StringHelper stringHelper, 
@@ -382,7 +382,7 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows
                                                                       Texture2D goldDragon, Texture2D grayDragon)
         {
             return new CongratulationsWithButtonModalWindowDrawer(baseStyle, stringHelper, result.Time, result.BestTime, result.Score, result.BestScore,
-                                                                  result.TotalStore, result.Stars, goldDragon, grayDragon, textStyle, buttonStyle, guiHelper);
+                                                                  result.TotalScore, result.Stars, goldDragon, grayDragon, textStyle, buttonStyle, guiHelper);
         }
     }
 }

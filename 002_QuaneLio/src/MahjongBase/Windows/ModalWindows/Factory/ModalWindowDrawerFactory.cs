@@ -192,9 +192,9 @@ namespace QuaneLio.MahjongBase.Windows.ModalWindows.Factory
 			int bestTime = levelResult.BestTime;
 			int score = levelResult.Score;
 			int bestScore = levelResult.BestScore;
-			int totalStore = levelResult.TotalStore;
+			int totalScore = levelResult.TotalScore;
 			int stars = levelResult.Stars;
-			return new LevelResult(time, bestTime, score, bestScore, totalStore, stars);
+			return new LevelResult(time, bestTime, score, bestScore, totalScore, stars);
 		}
 
 		public YesNoModalWindowDrawer YesNoModalWindow(string message)
